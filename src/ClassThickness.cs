@@ -1,82 +1,82 @@
 /// <summary>
-/// Text alignment options
+/// Eraser sizes
 /// </summary>
 public enum Alignment
 {
-    /// <summary>Align left</summary>
-    Left = 0,
-    /// <summary>Align center</summary>
-    Center = 1,
-    /// <summary>Align right</summary>
-    Right = 2,
-    /// <summary>Justify</summary>
-    Justify = 3
+    /// <summary>4 pixels</summary>
+    Small = 0,
+    /// <summary>6 pixels</summary>
+    Medium = 1,
+    /// <summary>8 pixels</summary>
+    Large = 2,
+    /// <summary>10 pixels</summary>
+    ExtraLarge = 3
 }
 /// <summary>
-/// Orientation options
+/// Selection states
 /// </summary>
 public enum Orientation
 {
-    /// <summary>Horizontal</summary>
-    Horizontal = 0,
-    /// <summary>Vertical</summary>
-    Vertical = 1,
-    /// <summary>Diagonal</summary>
-    Diagonal = 2
+    /// <summary>No selection</summary>
+    None = 0,
+    /// <summary>An area of the picture is selected</summary>
+    Selected = 1,
+    /// <summary>A pasted image floats as the selection</summary>
+    Pasted = 2
 }
 /// <summary>
-/// Image file formats
+/// Line widths
 /// </summary>
 public enum FileFormat
 {
-    /// <summary>Bitmap</summary>
-    Bmp = 0,
-    /// <summary>PNG</summary>
-    Png = 1,
-    /// <summary>JPEG</summary>
-    Jpeg = 2,
-    /// <summary>GIF</summary>
-    Gif = 3,
-    /// <summary>TIFF</summary>
-    Tiff = 4
+    /// <summary>1 pixel</summary>
+    Width1 = 0,
+    /// <summary>2 pixels</summary>
+    Width2 = 1,
+    /// <summary>3 pixels</summary>
+    Width3 = 2,
+    /// <summary>4 pixels</summary>
+    Width4 = 3,
+    /// <summary>5 pixels</summary>
+    Width5 = 4
 }
 /// <summary>
-/// Border style options
+/// Zoom levels
 /// </summary>
 public enum BorderStyle
 {
-    /// <summary>No border</summary>
-    None = 0,
-    /// <summary>Solid border</summary>
-    Solid = 1,
-    /// <summary>Dashed border</summary>
-    Dashed = 2,
-    /// <summary>Dotted border</summary>
-    Dotted = 3
+    /// <summary>1x</summary>
+    Zoom100 = 0,
+    /// <summary>2x</summary>
+    Zoom200 = 1,
+    /// <summary>4x</summary>
+    Zoom400 = 2,
+    /// <summary>8x</summary>
+    Zoom800 = 3
 }
 /// <summary>
-/// Scroll mode options
+/// Spray densities
 /// </summary>
 public enum ScrollMode
 {
-    /// <summary>Fixed</summary>
-    Fixed = 0,
-    /// <summary>Automatic</summary>
-    Auto = 1,
-    /// <summary>Manual</summary>
-    Manual = 2
+    /// <summary>9 dots</summary>
+    Small = 0,
+    /// <summary>17 dots</summary>
+    Medium = 1,
+    /// <summary>25 dots</summary>
+    Large = 2
 }
 /// <summary>
-/// Log levels
+/// Fill styles of rectangle and ellipse
 /// </summary>
 public enum LogLevel
 {
-    /// <summary>Debug</summary>
-    Debug = 0,
-    /// <summary>Information</summary>
-    Info = 1,
-    /// <summary>Error</summary>
-    Error = 2
+    /// <summary>Outline only</summary>
+    Outline = 0,
+    /// <summary>Filled with the fill colour, outlined with the drawing colour</summary>
+    FilledWithOutline = 1,
+    /// <summary>Filled with the drawing colour</summary>
+    Filled = 2
 }
 /// <summary>
 /// Self defined enums for paint tools
@@ -111,42 +111,42 @@ public enum Tool
     Zoom = 12
 }
 /// <summary>
-/// Menu commands
+/// Brush shapes
 /// </summary>
 public enum MenuCommand
 {
-    /// <summary>New file</summary>
-    New = 0,
-    /// <summary>Open file</summary>
-    Open = 1,
-    /// <summary>Save file</summary>
-    Save = 2,
-    /// <summary>Save file as</summary>
-    SaveAs = 3,
-    /// <summary>Print</summary>
-    Print = 4,
-    /// <summary>Undo action</summary>
-    Undo = 5,
-    /// <summary>Redo action</summary>
-    Redo = 6,
-    /// <summary>Cut area</summary>
-    Cut = 7,
-    /// <summary>Copy area</summary>
-    Copy = 8,
-    /// <summary>Paste area</summary>
-    Paste = 9,
-    /// <summary>Select all</summary>
-    SelectAll = 10,
-    /// <summary>Exit</summary>
-    Exit = 11
+    /// <summary>Circle 7</summary>
+    RoundLarge = 0,
+    /// <summary>Circle 5</summary>
+    RoundMedium = 1,
+    /// <summary>Circle 2</summary>
+    RoundSmall = 2,
+    /// <summary>Square 7</summary>
+    SquareLarge = 3,
+    /// <summary>Square 5</summary>
+    SquareMedium = 4,
+    /// <summary>Square 3</summary>
+    SquareSmall = 5,
+    /// <summary>"/" line 7</summary>
+    SlashLarge = 6,
+    /// <summary>"/" line 5</summary>
+    SlashMedium = 7,
+    /// <summary>"/" line 3</summary>
+    SlashSmall = 8,
+    /// <summary>"\" line 7</summary>
+    BackslashLarge = 9,
+    /// <summary>"\" line 5</summary>
+    BackslashMedium = 10,
+    /// <summary>"\" line 3</summary>
+    BackslashSmall = 11
 }
 /// <summary>
-/// View modes
+/// Text backgrounds
 /// </summary>
 public enum ViewMode
 {
-    /// <summary>Normal view</summary>
-    Normal = 0,
-    /// <summary>Full screen view</summary>
-    FullScreen = 1
+    /// <summary>Drawn on the fill colour</summary>
+    Opaque = 0,
+    /// <summary>Drawn without a background</summary>
+    Transparent = 1
 }

@@ -240,7 +240,7 @@ public partial class PaintCanvas : ScrollableControl {
                 if (this.isEditingText) {
                     this.CommitText();
                 }
-                if (this.currentTool == Tool.Select && this.selectionState != Orientation.None) {
+                if (this.currentTool == Tool.Selection && this.selectionState != Orientation.None) {
                     this.CommitSelection();
                 }
                 this.currentTool = v;
@@ -587,7 +587,7 @@ public partial class PaintCanvas : ScrollableControl {
             Graphics graphics = Graphics.FromImage(this.canvasImage);
             try {
                 switch (this.currentTool) {
-                    case Tool.Pencil:
+                    case Tool.Pen:
                         Pen pen = new Pen(this.primaryColor);
                         try {
                             graphics.DrawLine(pen, this.lastX, this.lastY, this.currentX, this.currentY);
@@ -863,11 +863,11 @@ public partial class PaintCanvas : ScrollableControl {
                 // The picture is saved as the base before any tool that changes the canvas. The
                 // base is not saved when the press only picks or magnifies, or when it keeps
                 // working on text or a selection that is already open.
-                if (this.currentTool != Tool.Magnifier && this.currentTool != Tool.ColorPicker && !this.isEditingText && (this.currentTool != Tool.Select || this.selectionState == Orientation.None)) {
+                if (this.currentTool != Tool.Zoom && this.currentTool != Tool.EyeDropper && !this.isEditingText && (this.currentTool != Tool.Selection || this.selectionState == Orientation.None)) {
                     this.SaveBaseImage();
                 }
                 switch (this.currentTool) {
-                    case Tool.Select:
+                    case Tool.Selection:
                         switch (this.selectionState) {
                             case Orientation.Selected:
                             case Orientation.Pasted:
@@ -882,13 +882,13 @@ public partial class PaintCanvas : ScrollableControl {
                                 break;
                         }
                         break;
-                    case Tool.ColorPicker:
+                    case Tool.EyeDropper:
                         this.pickTimer.Enabled = true;
                         break;
-                    case Tool.Airbrush:
+                    case Tool.Spray:
                         this.sprayTimer.Enabled = true;
                         break;
-                    case Tool.FloodFill:
+                    case Tool.Fill:
                         // Flood fill: the scanner widens the frontier in passes until no boundary
                         // points remain. The marked pixels are then painted all at once.
                         Bitmap bitmap = (Bitmap) this.canvasImage;
@@ -910,7 +910,7 @@ public partial class PaintCanvas : ScrollableControl {
                         this.Invalidate();
                         Cursor.Current = Cursors.Default;
                         break;
-                    case Tool.Magnifier:
+                    case Tool.Zoom:
                         break;
                 }
                 this.mouseIsDown = true;
@@ -1113,7 +1113,7 @@ public partial class PaintCanvas : ScrollableControl {
         }
 
         public bool HasSelection() {
-            if (this.currentTool != Tool.Select || this.selectionState == Orientation.None) {
+            if (this.currentTool != Tool.Selection || this.selectionState == Orientation.None) {
                 return false;
             }
             return true;
@@ -1136,7 +1136,7 @@ public partial class PaintCanvas : ScrollableControl {
                 graphics.FillRectangle(brush, this.selectionBounds);
             }
             this.selectionState = Orientation.None;
-            this.currentTool = Tool.Select;
+            this.currentTool = Tool.Selection;
             this.selectionSource = default (Rectangle);
             this.selectionBounds = default (Rectangle);
             base.Invalidate();
@@ -1146,7 +1146,7 @@ public partial class PaintCanvas : ScrollableControl {
             this.RenderSelection(false, this.selectionBounds);
             this.SaveBaseImage();
             this.selectionState = Orientation.None;
-            this.currentTool = Tool.Select;
+            this.currentTool = Tool.Selection;
         }
 
         /// <summary>
@@ -1180,7 +1180,7 @@ public partial class PaintCanvas : ScrollableControl {
                 }
             }
             this.selectionState = Orientation.None;
-            this.currentTool = Tool.Select;
+            this.currentTool = Tool.Selection;
             this.selectionSource = default (Rectangle);
             this.selectionBounds = default (Rectangle);
             base.Invalidate();
@@ -1227,7 +1227,7 @@ public partial class PaintCanvas : ScrollableControl {
             if (this.currentTool == Tool.Text && this.isEditingText) {
                 this.CommitText();
             }
-            if (this.currentTool == Tool.Select && this.selectionState != Orientation.None) {
+            if (this.currentTool == Tool.Selection && this.selectionState != Orientation.None) {
                 this.CommitSelection();
             }
             this.SaveBaseImage();

@@ -18,21 +18,21 @@ public class PaletteControl : Control
     /// </summary>
     private System.EventHandler changed;
     /// <summary>
-    /// Tool.Font has no case in OnPaint or OnMouseDown, so in this mode the panel paints nothing
+    /// Tool.Pen has no case in OnPaint or OnMouseDown, so in this mode the panel paints nothing
     /// and ignores clicks.
     /// </summary>
-    private Tool mode = Tool.Font;
-    private LogLevel frameStyle = LogLevel.Square;
-    private MenuCommand symbol = MenuCommand.Top_Center;
+    private Tool mode = Tool.Pen;
+    private LogLevel frameStyle = LogLevel.Outline;
+    private MenuCommand symbol = MenuCommand.RoundMedium;
     /// <summary>
-    /// The field starts as Size2 but ResetDefaults sets Size4, so a new panel and a reset panel
+    /// The field starts as Medium but ResetDefaults sets Large, so a new panel and a reset panel
     /// highlight different rows.
     /// </summary>
-    private Alignment dotSize = Alignment.Size2;
-    private ScrollMode dotPattern = ScrollMode.RandomFilled;
-    private FileFormat lineThickness = FileFormat.Alpha;
-    private BorderStyle zoom = BorderStyle.One;
-    private ViewMode layout = ViewMode.Empty;
+    private Alignment dotSize = Alignment.Medium;
+    private ScrollMode dotPattern = ScrollMode.Small;
+    private FileFormat lineThickness = FileFormat.Width1;
+    private BorderStyle zoom = BorderStyle.Zoom100;
+    private ViewMode layout = ViewMode.Opaque;
     private Color selectionColor = Color.Blue;
     private Color itemColor = Color.Black;
     private Color fillColor = Color.Silver;
@@ -179,11 +179,11 @@ public class PaletteControl : Control
         Brush selectionBrush;
         int size;
         Rectangle cell;
-        // The grid for each tool is Pen 3x4, Palette 1x4, Particle two halves over one full-width
-        // half, Pixel 1x5, Shape/Toolbar 1x3, Airbrush 1x4 and Paint 1x2.
+        // The grid for each tool is Brush 3x4, Eraser 1x4, Spray two halves over one full-width
+        // half, Line 1x5, Rectangle/Ellipse 1x3, Zoom 1x4 and Text 1x2.
         switch (this.mode)
         {
-            case Tool.Pen:
+            case Tool.Brush:
                 selectionBrush = new SolidBrush(this.selectionColor);
                 try
                 {
@@ -191,51 +191,51 @@ public class PaletteControl : Control
                     // FillRectangle gets a negative size (-4 by -4 with inset 2), so no highlight
                     // is drawn.
                     cell = new Rectangle();
-                    if (this.symbol == MenuCommand.Top_Left)
+                    if (this.symbol == MenuCommand.RoundLarge)
                     {
                         cell = this.CellBounds(3, 4, 0, 0);
                     }
-                    else if (this.symbol == MenuCommand.Top_Center)
+                    else if (this.symbol == MenuCommand.RoundMedium)
                     {
                         cell = this.CellBounds(3, 4, 1, 0);
                     }
-                    else if (this.symbol == MenuCommand.Top_Right)
+                    else if (this.symbol == MenuCommand.RoundSmall)
                     {
                         cell = this.CellBounds(3, 4, 2, 0);
                     }
-                    else if (this.symbol == MenuCommand.Middle_Left)
+                    else if (this.symbol == MenuCommand.SquareLarge)
                     {
                         cell = this.CellBounds(3, 4, 0, 1);
                     }
-                    else if (this.symbol == MenuCommand.Middle_Center)
+                    else if (this.symbol == MenuCommand.SquareMedium)
                     {
                         cell = this.CellBounds(3, 4, 1, 1);
                     }
-                    else if (this.symbol == MenuCommand.Middle_Right)
+                    else if (this.symbol == MenuCommand.SquareSmall)
                     {
                         cell = this.CellBounds(3, 4, 2, 1);
                     }
-                    else if (this.symbol == MenuCommand.Bottom_Left)
+                    else if (this.symbol == MenuCommand.SlashLarge)
                     {
                         cell = this.CellBounds(3, 4, 0, 2);
                     }
-                    else if (this.symbol == MenuCommand.Bottom_Center)
+                    else if (this.symbol == MenuCommand.SlashMedium)
                     {
                         cell = this.CellBounds(3, 4, 1, 2);
                     }
-                    else if (this.symbol == MenuCommand.Bottom_Right)
+                    else if (this.symbol == MenuCommand.SlashSmall)
                     {
                         cell = this.CellBounds(3, 4, 2, 2);
                     }
-                    else if (this.symbol == MenuCommand.Last_Top_Left)
+                    else if (this.symbol == MenuCommand.BackslashLarge)
                     {
                         cell = this.CellBounds(3, 4, 0, 3);
                     }
-                    else if (this.symbol == MenuCommand.Last_Top_Center)
+                    else if (this.symbol == MenuCommand.BackslashMedium)
                     {
                         cell = this.CellBounds(3, 4, 1, 3);
                     }
-                    else if (this.symbol == MenuCommand.Last_Top_Right)
+                    else if (this.symbol == MenuCommand.BackslashSmall)
                     {
                         cell = this.CellBounds(3, 4, 2, 3);
                     }
@@ -259,7 +259,7 @@ public class PaletteControl : Control
                         size = 7;
                         cell = this.CellBounds(3, 4, 0, 0);
                         cell = new Rectangle(cell.X + ((cell.Width - size) / 2), cell.Y + ((cell.Height - size) / 2), size, size);
-                        if (this.symbol == MenuCommand.Top_Left)
+                        if (this.symbol == MenuCommand.RoundLarge)
                         {
                             e.Graphics.FillEllipse(selectedBrush, cell);
                         }
@@ -270,7 +270,7 @@ public class PaletteControl : Control
                         size = 5;
                         cell = this.CellBounds(3, 4, 1, 0);
                         cell = new Rectangle(cell.X + ((cell.Width - size) / 2), cell.Y + ((cell.Height - size) / 2), size, size);
-                        if (this.symbol == MenuCommand.Top_Center)
+                        if (this.symbol == MenuCommand.RoundMedium)
                         {
                             e.Graphics.FillEllipse(selectedBrush, cell);
                         }
@@ -281,7 +281,7 @@ public class PaletteControl : Control
                         size = 2;
                         cell = this.CellBounds(3, 4, 2, 0);
                         cell = new Rectangle(cell.X + ((cell.Width - size) / 2), cell.Y + ((cell.Height - size) / 2), size, size);
-                        if (this.symbol == MenuCommand.Top_Right)
+                        if (this.symbol == MenuCommand.RoundSmall)
                         {
                             e.Graphics.FillEllipse(selectedBrush, cell);
                         }
@@ -292,7 +292,7 @@ public class PaletteControl : Control
                         size = 7;
                         cell = this.CellBounds(3, 4, 0, 1);
                         cell = new Rectangle(cell.X + ((cell.Width - size) / 2), cell.Y + ((cell.Height - size) / 2), size, size);
-                        if (this.symbol == MenuCommand.Middle_Left)
+                        if (this.symbol == MenuCommand.SquareLarge)
                         {
                             e.Graphics.FillRectangle(selectedBrush, cell);
                         }
@@ -303,7 +303,7 @@ public class PaletteControl : Control
                         size = 5;
                         cell = this.CellBounds(3, 4, 1, 1);
                         cell = new Rectangle(cell.X + ((cell.Width - size) / 2), cell.Y + ((cell.Height - size) / 2), size, size);
-                        if (this.symbol == MenuCommand.Middle_Center)
+                        if (this.symbol == MenuCommand.SquareMedium)
                         {
                             e.Graphics.FillRectangle(selectedBrush, cell);
                         }
@@ -314,7 +314,7 @@ public class PaletteControl : Control
                         size = 3;
                         cell = this.CellBounds(3, 4, 2, 1);
                         cell = new Rectangle(cell.X + ((cell.Width - size) / 2), cell.Y + ((cell.Height - size) / 2), size, size);
-                        if (this.symbol == MenuCommand.Middle_Right)
+                        if (this.symbol == MenuCommand.SquareSmall)
                         {
                             e.Graphics.FillRectangle(selectedBrush, cell);
                         }
@@ -329,7 +329,7 @@ public class PaletteControl : Control
                                 size = 7;
                                 cell = this.CellBounds(3, 4, 0, 2);
                                 cell = new Rectangle(cell.X + ((cell.Width - size) / 2), cell.Y + ((cell.Height - size) / 2), size, size);
-                                if (this.symbol == MenuCommand.Bottom_Left)
+                                if (this.symbol == MenuCommand.SlashLarge)
                                 {
                                     // A line from the top-right corner to the bottom-left corner
                                     // of the size box.
@@ -342,7 +342,7 @@ public class PaletteControl : Control
                                 size = 5;
                                 cell = this.CellBounds(3, 4, 1, 2);
                                 cell = new Rectangle(cell.X + ((cell.Width - size) / 2), cell.Y + ((cell.Height - size) / 2), size, size);
-                                if (this.symbol == MenuCommand.Bottom_Center)
+                                if (this.symbol == MenuCommand.SlashMedium)
                                 {
                                     e.Graphics.DrawLine(selectedPen, cell.X + cell.Width, cell.Y, cell.X, cell.Y + cell.Height);
                                 }
@@ -353,7 +353,7 @@ public class PaletteControl : Control
                                 size = 3;
                                 cell = this.CellBounds(3, 4, 2, 2);
                                 cell = new Rectangle(cell.X + ((cell.Width - size) / 2), cell.Y + ((cell.Height - size) / 2), size, size);
-                                if (this.symbol == MenuCommand.Bottom_Right)
+                                if (this.symbol == MenuCommand.SlashSmall)
                                 {
                                     e.Graphics.DrawLine(selectedPen, cell.X + cell.Width, cell.Y, cell.X, cell.Y + cell.Height);
                                 }
@@ -364,7 +364,7 @@ public class PaletteControl : Control
                                 size = 7;
                                 cell = this.CellBounds(3, 4, 0, 3);
                                 cell = new Rectangle(cell.X + ((cell.Width - size) / 2), cell.Y + ((cell.Height - size) / 2), size, size);
-                                if (this.symbol == MenuCommand.Last_Top_Left)
+                                if (this.symbol == MenuCommand.BackslashLarge)
                                 {
                                     // The last row runs the opposite way, from top-left to
                                     // bottom-right.
@@ -377,7 +377,7 @@ public class PaletteControl : Control
                                 size = 5;
                                 cell = this.CellBounds(3, 4, 1, 3);
                                 cell = new Rectangle(cell.X + ((cell.Width - size) / 2), cell.Y + ((cell.Height - size) / 2), size, size);
-                                if (this.symbol == MenuCommand.Last_Top_Center)
+                                if (this.symbol == MenuCommand.BackslashMedium)
                                 {
                                     e.Graphics.DrawLine(selectedPen, cell.X, cell.Y, cell.X + cell.Width, cell.Y + cell.Height);
                                 }
@@ -388,7 +388,7 @@ public class PaletteControl : Control
                                 size = 3;
                                 cell = this.CellBounds(3, 4, 2, 3);
                                 cell = new Rectangle(cell.X + ((cell.Width - size) / 2), cell.Y + ((cell.Height - size) / 2), size, size);
-                                if (this.symbol == MenuCommand.Last_Top_Right)
+                                if (this.symbol == MenuCommand.BackslashSmall)
                                 {
                                     e.Graphics.DrawLine(selectedPen, cell.X, cell.Y, cell.X + cell.Width, cell.Y + cell.Height);
                                 }
@@ -402,14 +402,14 @@ public class PaletteControl : Control
                 }
                 break;
 
-            case Tool.Palette:
+            case Tool.Eraser:
                 {
                     Brush activeBrush = new SolidBrush(this.selectionColor);
                     try
                     {
                         switch (this.dotSize)
                         {
-                            case Alignment.Size1:
+                            case Alignment.Small:
                                 cell = this.CellBounds(1, 4, 0, 0);
                                 // Only the top is inset, and the full cell height minus one inset
                                 // is kept. The highlight therefore reaches the next cell's top
@@ -417,17 +417,17 @@ public class PaletteControl : Control
                                 e.Graphics.FillRectangle(activeBrush, new Rectangle(cell.X + this.inset, cell.Y + this.inset, cell.Width - (this.inset * 2), cell.Height - this.inset));
                                 break;
 
-                            case Alignment.Size2:
+                            case Alignment.Medium:
                                 cell = this.CellBounds(1, 4, 0, 1);
                                 e.Graphics.FillRectangle(activeBrush, new Rectangle(cell.X + this.inset, cell.Y + this.inset, cell.Width - (this.inset * 2), cell.Height - this.inset));
                                 break;
 
-                            case Alignment.Size4:
+                            case Alignment.Large:
                                 cell = this.CellBounds(1, 4, 0, 2);
                                 e.Graphics.FillRectangle(activeBrush, new Rectangle(cell.X + this.inset, cell.Y + this.inset, cell.Width - (this.inset * 2), cell.Height - this.inset));
                                 break;
 
-                            case Alignment.Size8:
+                            case Alignment.ExtraLarge:
                                 cell = this.CellBounds(1, 4, 0, 3);
                                 e.Graphics.FillRectangle(activeBrush, new Rectangle(cell.X + this.inset, cell.Y + this.inset, cell.Width - (this.inset * 2), cell.Height - this.inset));
                                 break;
@@ -441,14 +441,14 @@ public class PaletteControl : Control
                     {
                         using (Brush selectedBrush = new SolidBrush(this.selectedItemColor))
                         {
-                            // The drawn square sizes 4, 6, 8 and 10 are only previews. The Size1,
-                            // Size2, Size4 and Size8 values are what gets stored. The +1 moves
+                            // The drawn square sizes 4, 6, 8 and 10 are only previews. The Small,
+                            // Medium, Large and ExtraLarge values are what gets stored. The +1 moves
                             // each square one pixel down to offset the top-only inset of the
                             // highlight.
                             size = 4;
                             cell = this.CellBounds(1, 4, 0, 0);
                             cell = new Rectangle(cell.X + ((cell.Width - size) / 2), cell.Y + ((cell.Height - size) / 2) + 1, size, size);
-                            if (this.dotSize == Alignment.Size1)
+                            if (this.dotSize == Alignment.Small)
                             {
                                 e.Graphics.FillRectangle(selectedBrush, cell);
                             }
@@ -459,7 +459,7 @@ public class PaletteControl : Control
                             size = 6;
                             cell = this.CellBounds(1, 4, 0, 1);
                             cell = new Rectangle(cell.X + ((cell.Width - size) / 2), cell.Y + ((cell.Height - size) / 2) + 1, size, size);
-                            if (this.dotSize == Alignment.Size2)
+                            if (this.dotSize == Alignment.Medium)
                             {
                                 e.Graphics.FillRectangle(selectedBrush, cell);
                             }
@@ -470,7 +470,7 @@ public class PaletteControl : Control
                             size = 8;
                             cell = this.CellBounds(1, 4, 0, 2);
                             cell = new Rectangle(cell.X + ((cell.Width - size) / 2), cell.Y + ((cell.Height - size) / 2) + 1, size, size);
-                            if (this.dotSize == Alignment.Size4)
+                            if (this.dotSize == Alignment.Large)
                             {
                                 e.Graphics.FillRectangle(selectedBrush, cell);
                             }
@@ -481,7 +481,7 @@ public class PaletteControl : Control
                             size = 10;
                             cell = this.CellBounds(1, 4, 0, 3);
                             cell = new Rectangle(cell.X + ((cell.Width - size) / 2), cell.Y + ((cell.Height - size) / 2) + 1, size, size);
-                            if (this.dotSize == Alignment.Size8)
+                            if (this.dotSize == Alignment.ExtraLarge)
                             {
                                 e.Graphics.FillRectangle(selectedBrush, cell);
                             }
@@ -494,7 +494,7 @@ public class PaletteControl : Control
                 }
                 break;
 
-            case Tool.Particle:
+            case Tool.Spray:
                 {
                     // Three areas: top-left half, top-right half and the full-width bottom half.
                     // OnMouseDown splits the control the same way (row 1 means bottom, otherwise
@@ -507,15 +507,15 @@ public class PaletteControl : Control
                     {
                         switch (this.dotPattern)
                         {
-                            case ScrollMode.RandomFilled:
+                            case ScrollMode.Small:
                                 e.Graphics.FillRectangle(activeBrush, new Rectangle(leftArea.X + this.inset, leftArea.Y + this.inset, leftArea.Width - (this.inset * 2), leftArea.Height - this.inset));
                                 break;
 
-                            case ScrollMode.RandomEmpty:
+                            case ScrollMode.Medium:
                                 e.Graphics.FillRectangle(activeBrush, new Rectangle(rightArea.X + this.inset, rightArea.Y + this.inset, rightArea.Width - (this.inset * 2), rightArea.Height - this.inset));
                                 break;
 
-                            case ScrollMode.RandomBoth:
+                            case ScrollMode.Large:
                                 e.Graphics.FillRectangle(activeBrush, new Rectangle(bottomArea.X + this.inset, bottomArea.Y + this.inset, bottomArea.Width - (this.inset * 2), bottomArea.Height - this.inset));
                                 break;
                         }
@@ -530,7 +530,7 @@ public class PaletteControl : Control
                             size = 9;
                             foreach (Point point in PaintCanvas.RandomPointsInCircle((leftArea.X + (leftArea.Width / 2)), leftArea.Y + (leftArea.Height / 2), size, this.random))
                             {
-                                if (this.dotPattern == ScrollMode.RandomFilled)
+                                if (this.dotPattern == ScrollMode.Small)
                                 {
                                     e.Graphics.FillRectangle(selectedBrush, point.X, point.Y, 1, 1);
                                 }
@@ -543,7 +543,7 @@ public class PaletteControl : Control
                             size = 0x11;
                             foreach (Point point2 in PaintCanvas.RandomPointsInCircle((rightArea.X + (rightArea.Width / 2)), rightArea.Y + (rightArea.Height / 2), size, this.random))
                             {
-                                if (this.dotPattern == ScrollMode.RandomEmpty)
+                                if (this.dotPattern == ScrollMode.Medium)
                                 {
                                     e.Graphics.FillRectangle(selectedBrush, point2.X, point2.Y, 1, 1);
                                 }
@@ -556,7 +556,7 @@ public class PaletteControl : Control
                             size = 0x19;
                             foreach (Point point3 in PaintCanvas.RandomPointsInCircle((bottomArea.X + (bottomArea.Width / 2)), bottomArea.Y + (bottomArea.Height / 2), size, this.random))
                             {
-                                if (this.dotPattern == ScrollMode.RandomBoth)
+                                if (this.dotPattern == ScrollMode.Large)
                                 {
                                     e.Graphics.FillRectangle(selectedBrush, point3.X, point3.Y, 1, 1);
                                 }
@@ -570,35 +570,35 @@ public class PaletteControl : Control
                 }
                 break;
 
-            case Tool.Pixel:
+            case Tool.Line:
                 selectionBrush = new SolidBrush(this.selectionColor);
                 try
                 {
-                    // Five rows for line widths. A lineThickness value outside Alpha..Epsilon
+                    // Five rows for line widths. A lineThickness value outside Width1..Width5
                     // draws no highlight.
                     switch (this.lineThickness)
                     {
-                        case FileFormat.Alpha:
+                        case FileFormat.Width1:
                             cell = this.CellBounds(1, 5, 0, 0);
                             e.Graphics.FillRectangle(selectionBrush, new Rectangle(cell.X + this.inset, cell.Y + this.inset, cell.Width - (this.inset * 2), cell.Height - this.inset));
                             break;
 
-                        case FileFormat.Beta:
+                        case FileFormat.Width2:
                             cell = this.CellBounds(1, 5, 0, 1);
                             e.Graphics.FillRectangle(selectionBrush, new Rectangle(cell.X + this.inset, cell.Y + this.inset, cell.Width - (this.inset * 2), cell.Height - this.inset));
                             break;
 
-                        case FileFormat.Gamma:
+                        case FileFormat.Width3:
                             cell = this.CellBounds(1, 5, 0, 2);
                             e.Graphics.FillRectangle(selectionBrush, new Rectangle(cell.X + this.inset, cell.Y + this.inset, cell.Width - (this.inset * 2), cell.Height - this.inset));
                             break;
 
-                        case FileFormat.Delta:
+                        case FileFormat.Width4:
                             cell = this.CellBounds(1, 5, 0, 3);
                             e.Graphics.FillRectangle(selectionBrush, new Rectangle(cell.X + this.inset, cell.Y + this.inset, cell.Width - (this.inset * 2), cell.Height - this.inset));
                             break;
 
-                        case FileFormat.Epsilon:
+                        case FileFormat.Width5:
                             cell = this.CellBounds(1, 5, 0, 4);
                             e.Graphics.FillRectangle(selectionBrush, new Rectangle(cell.X + this.inset, cell.Y + this.inset, cell.Width - (this.inset * 2), cell.Height - this.inset));
                             break;
@@ -618,7 +618,7 @@ public class PaletteControl : Control
                         size = 1;
                         cell = this.CellBounds(1, 5, 0, 0);
                         cell = new Rectangle(cell.X + (this.inset * 3), cell.Y + ((cell.Height - size) / 2) + 1, cell.Width - (this.inset * 6), size);
-                        if (this.lineThickness == FileFormat.Alpha)
+                        if (this.lineThickness == FileFormat.Width1)
                         {
                             e.Graphics.FillRectangle(selectedBrush, cell);
                         }
@@ -629,7 +629,7 @@ public class PaletteControl : Control
                         size = 2;
                         cell = this.CellBounds(1, 5, 0, 1);
                         cell = new Rectangle(cell.X + (this.inset * 3), cell.Y + ((cell.Height - size) / 2) + 1, cell.Width - (this.inset * 6), size);
-                        if (this.lineThickness == FileFormat.Beta)
+                        if (this.lineThickness == FileFormat.Width2)
                         {
                             e.Graphics.FillRectangle(selectedBrush, cell);
                         }
@@ -640,7 +640,7 @@ public class PaletteControl : Control
                         size = 3;
                         cell = this.CellBounds(1, 5, 0, 2);
                         cell = new Rectangle(cell.X + (this.inset * 3), cell.Y + ((cell.Height - size) / 2) + 1, cell.Width - (this.inset * 6), size);
-                        if (this.lineThickness == FileFormat.Gamma)
+                        if (this.lineThickness == FileFormat.Width3)
                         {
                             e.Graphics.FillRectangle(selectedBrush, cell);
                         }
@@ -651,7 +651,7 @@ public class PaletteControl : Control
                         size = 4;
                         cell = this.CellBounds(1, 5, 0, 3);
                         cell = new Rectangle(cell.X + (this.inset * 3), cell.Y + ((cell.Height - size) / 2) + 1, cell.Width - (this.inset * 6), size);
-                        if (this.lineThickness == FileFormat.Delta)
+                        if (this.lineThickness == FileFormat.Width4)
                         {
                             e.Graphics.FillRectangle(selectedBrush, cell);
                         }
@@ -662,7 +662,7 @@ public class PaletteControl : Control
                         size = 5;
                         cell = this.CellBounds(1, 5, 0, 4);
                         cell = new Rectangle(cell.X + (this.inset * 3), cell.Y + ((cell.Height - size) / 2) + 1, cell.Width - (this.inset * 6), size);
-                        if (this.lineThickness == FileFormat.Epsilon)
+                        if (this.lineThickness == FileFormat.Width5)
                         {
                             e.Graphics.FillRectangle(selectedBrush, cell);
                         }
@@ -674,29 +674,29 @@ public class PaletteControl : Control
                 }
                 break;
 
-            // Toolbar shares the Shape layout and state, both here and in OnMouseDown. A change to
+            // Ellipse shares the Rectangle layout and state, both here and in OnMouseDown. A change to
             // either must keep both paths in step.
-            case Tool.Shape:
-            case Tool.Toolbar:
+            case Tool.Rectangle:
+            case Tool.Ellipse:
                 using (Brush fillBrush = new SolidBrush(this.fillColor))
                 {
                     using (Brush activeBrush = new SolidBrush(this.selectionColor))
                     {
                         switch (this.frameStyle)
                         {
-                            case LogLevel.Square:
+                            case LogLevel.Outline:
                                 cell = this.CellBounds(1, 3, 0, 0);
                                 // Unlike the list tools, this highlight is inset on all four
                                 // sides.
                                 e.Graphics.FillRectangle(activeBrush, new Rectangle(cell.X + this.inset, cell.Y + this.inset, cell.Width - (this.inset * 2), cell.Height - (this.inset * 2)));
                                 break;
 
-                            case LogLevel.Filled:
+                            case LogLevel.FilledWithOutline:
                                 cell = this.CellBounds(1, 3, 0, 1);
                                 e.Graphics.FillRectangle(activeBrush, new Rectangle(cell.X + this.inset, cell.Y + this.inset, cell.Width - (this.inset * 2), cell.Height - (this.inset * 2)));
                                 break;
 
-                            case LogLevel.Circle:
+                            case LogLevel.Filled:
                                 cell = this.CellBounds(1, 3, 0, 2);
                                 e.Graphics.FillRectangle(activeBrush, new Rectangle(cell.X + this.inset, cell.Y + this.inset, cell.Width - (this.inset * 2), cell.Height - (this.inset * 2)));
                                 break;
@@ -709,7 +709,7 @@ public class PaletteControl : Control
                         // smaller, the size is zero or negative and the box will not render.
                         cell = this.CellBounds(1, 3, 0, 0);
                         cell = new Rectangle(cell.X + (this.inset * 3), cell.Y + (this.inset * 3), cell.Width - (this.inset * 6), cell.Height - (this.inset * 6));
-                        if (this.frameStyle == LogLevel.Square)
+                        if (this.frameStyle == LogLevel.Outline)
                         {
                             using (Pen selectedPen = new Pen(this.selectedItemColor))
                             {
@@ -725,7 +725,7 @@ public class PaletteControl : Control
                         // The fill is drawn first and the outline after it, so the outline stays
                         // on top.
                         e.Graphics.FillRectangle(fillBrush, cell);
-                        if (this.frameStyle == LogLevel.Filled)
+                        if (this.frameStyle == LogLevel.FilledWithOutline)
                         {
                             using (Pen selectedPen = new Pen(this.selectedItemColor))
                             {
@@ -737,7 +737,7 @@ public class PaletteControl : Control
                             e.Graphics.DrawRectangle(itemPen, cell);
                         }
                         // The third row only draws a filled box with no outline, so it shows no
-                        // selected-colour state even when frameStyle is Circle. Only its highlight
+                        // selected-colour state even when frameStyle is Filled. Only its highlight
                         // background marks it as chosen.
                         cell = this.CellBounds(1, 3, 0, 2);
                         cell = new Rectangle(cell.X + (this.inset * 3), cell.Y + (this.inset * 3), cell.Width - (this.inset * 6), cell.Height - (this.inset * 6));
@@ -746,28 +746,28 @@ public class PaletteControl : Control
                 }
                 break;
 
-            case Tool.Airbrush:
+            case Tool.Zoom:
                 selectionBrush = new SolidBrush(this.selectionColor);
                 try
                 {
                     switch (this.zoom)
                     {
-                        case BorderStyle.One:
+                        case BorderStyle.Zoom100:
                             cell = this.CellBounds(1, 4, 0, 0);
                             e.Graphics.FillRectangle(selectionBrush, new Rectangle(cell.X + this.inset, cell.Y + this.inset, cell.Width - (this.inset * 2), cell.Height - this.inset));
                             break;
 
-                        case BorderStyle.Two:
+                        case BorderStyle.Zoom200:
                             cell = this.CellBounds(1, 4, 0, 1);
                             e.Graphics.FillRectangle(selectionBrush, new Rectangle(cell.X + this.inset, cell.Y + this.inset, cell.Width - (this.inset * 2), cell.Height - this.inset));
                             break;
 
-                        case BorderStyle.Four:
+                        case BorderStyle.Zoom400:
                             cell = this.CellBounds(1, 4, 0, 2);
                             e.Graphics.FillRectangle(selectionBrush, new Rectangle(cell.X + this.inset, cell.Y + this.inset, cell.Width - (this.inset * 2), cell.Height - this.inset));
                             break;
 
-                        case BorderStyle.Five:
+                        case BorderStyle.Zoom800:
                             cell = this.CellBounds(1, 4, 0, 3);
                             e.Graphics.FillRectangle(selectionBrush, new Rectangle(cell.X + this.inset, cell.Y + this.inset, cell.Width - (this.inset * 2), cell.Height - this.inset));
                             break;
@@ -792,7 +792,7 @@ public class PaletteControl : Control
                         // = 14 for the label x, and 56 * 3 / 4 = 42 for the square x.
                         Rectangle labelBounds = new Rectangle(cell.X + ((cell.Width - size) / 4), (cell.Y + ((cell.Height - textOffset) / 2)) + 1, (cell.Width - size) / 2, textOffset);
                         cell = new Rectangle(cell.X + (((cell.Width - size) * 3) / 4), cell.Y + ((cell.Height - size) / 2) + 1, size, size);
-                        if (this.zoom == BorderStyle.One)
+                        if (this.zoom == BorderStyle.Zoom100)
                         {
                             e.Graphics.FillRectangle(selectedBrush, cell);
                             e.Graphics.DrawString("1x", this.Font, selectedBrush, labelBounds);
@@ -806,7 +806,7 @@ public class PaletteControl : Control
                         cell = this.CellBounds(1, 4, 0, 1);
                         labelBounds = new Rectangle(cell.X + ((cell.Width - size) / 4), (cell.Y + ((cell.Height - textOffset) / 2)) + 1, (cell.Width - size) / 2, textOffset);
                         cell = new Rectangle(cell.X + (((cell.Width - size) * 3) / 4), cell.Y + ((cell.Height - size) / 2) + 1, size, size);
-                        if (this.zoom == BorderStyle.Two)
+                        if (this.zoom == BorderStyle.Zoom200)
                         {
                             e.Graphics.FillRectangle(selectedBrush, cell);
                             e.Graphics.DrawString("2x", this.Font, selectedBrush, labelBounds);
@@ -820,7 +820,7 @@ public class PaletteControl : Control
                         cell = this.CellBounds(1, 4, 0, 2);
                         labelBounds = new Rectangle(cell.X + ((cell.Width - size) / 4), (cell.Y + ((cell.Height - textOffset) / 2)) + 1, (cell.Width - size) / 2, textOffset);
                         cell = new Rectangle(cell.X + (((cell.Width - size) * 3) / 4), cell.Y + ((cell.Height - size) / 2) + 1, size, size);
-                        if (this.zoom == BorderStyle.Four)
+                        if (this.zoom == BorderStyle.Zoom400)
                         {
                             e.Graphics.FillRectangle(selectedBrush, cell);
                             e.Graphics.DrawString("4x", this.Font, selectedBrush, labelBounds);
@@ -834,9 +834,7 @@ public class PaletteControl : Control
                         cell = this.CellBounds(1, 4, 0, 3);
                         labelBounds = new Rectangle(cell.X + ((cell.Width - size) / 4), (cell.Y + ((cell.Height - textOffset) / 2)) + 1, (cell.Width - size) / 2, textOffset);
                         cell = new Rectangle(cell.X + (((cell.Width - size) * 3) / 4), cell.Y + ((cell.Height - size) / 2) + 1, size, size);
-                        // The fourth entry is labelled "8x" but stores BorderStyle.Five. The label
-                        // text and the stored value come from different places.
-                        if (this.zoom == BorderStyle.Five)
+                        if (this.zoom == BorderStyle.Zoom800)
                         {
                             e.Graphics.FillRectangle(selectedBrush, cell);
                             e.Graphics.DrawString("8x", this.Font, selectedBrush, labelBounds);
@@ -850,21 +848,21 @@ public class PaletteControl : Control
                 }
                 break;
 
-            case Tool.Paint:
+            case Tool.Text:
             {
                 Brush activeBrush = new SolidBrush(this.selectionColor);
                 try
                 {
                     switch (this.layout)
                     {
-                        case ViewMode.Empty:
-                            // Two rows for the text background: row 0 is ViewMode.Empty and row 1
-                            // is ViewMode.Text.
+                        case ViewMode.Opaque:
+                            // Two rows for the text background: row 0 is ViewMode.Opaque and row 1
+                            // is ViewMode.Transparent.
                             cell = this.CellBounds(1, 2, 0, 0);
                             e.Graphics.FillRectangle(activeBrush, new Rectangle(cell.X + this.inset, cell.Y + this.inset, cell.Width - (this.inset * 2), cell.Height - this.inset));
                             break;
 
-                        case ViewMode.Text:
+                        case ViewMode.Transparent:
                             cell = this.CellBounds(1, 2, 0, 1);
                             e.Graphics.FillRectangle(activeBrush, new Rectangle(cell.X + this.inset, cell.Y + this.inset, cell.Width - (this.inset * 2), cell.Height - this.inset));
                             break;
@@ -930,7 +928,7 @@ public class PaletteControl : Control
     {
         switch (this.mode)
         {
-            case Tool.Pen:
+            case Tool.Brush:
             {
                 // If Height < 4 or Width < 3, the divisor is 0 and this division throws
                 // DivideByZeroException. The same applies to the other tools with their own row
@@ -945,15 +943,15 @@ public class PaletteControl : Control
                         switch (column)
                         {
                             case 0:
-                                this.symbol = MenuCommand.Top_Left;
+                                this.symbol = MenuCommand.RoundLarge;
                                 break;
 
                             case 1:
-                                this.symbol = MenuCommand.Top_Center;
+                                this.symbol = MenuCommand.RoundMedium;
                                 break;
 
                             case 2:
-                                this.symbol = MenuCommand.Top_Right;
+                                this.symbol = MenuCommand.RoundSmall;
                                 break;
                         }
                         break;
@@ -962,15 +960,15 @@ public class PaletteControl : Control
                         switch (column)
                         {
                             case 0:
-                                this.symbol = MenuCommand.Middle_Left;
+                                this.symbol = MenuCommand.SquareLarge;
                                 break;
 
                             case 1:
-                                this.symbol = MenuCommand.Middle_Center;
+                                this.symbol = MenuCommand.SquareMedium;
                                 break;
 
                             case 2:
-                                this.symbol = MenuCommand.Middle_Right;
+                                this.symbol = MenuCommand.SquareSmall;
                                 break;
                         }
                         break;
@@ -979,15 +977,15 @@ public class PaletteControl : Control
                         switch (column)
                         {
                             case 0:
-                                this.symbol = MenuCommand.Bottom_Left;
+                                this.symbol = MenuCommand.SlashLarge;
                                 break;
 
                             case 1:
-                                this.symbol = MenuCommand.Bottom_Center;
+                                this.symbol = MenuCommand.SlashMedium;
                                 break;
 
                             case 2:
-                                this.symbol = MenuCommand.Bottom_Right;
+                                this.symbol = MenuCommand.SlashSmall;
                                 break;
                         }
                         break;
@@ -996,46 +994,46 @@ public class PaletteControl : Control
                         switch (column)
                         {
                             case 0:
-                                this.symbol = MenuCommand.Last_Top_Left;
+                                this.symbol = MenuCommand.BackslashLarge;
                                 break;
 
                             case 1:
-                                this.symbol = MenuCommand.Last_Top_Center;
+                                this.symbol = MenuCommand.BackslashMedium;
                                 break;
 
                             case 2:
-                                this.symbol = MenuCommand.Last_Top_Right;
+                                this.symbol = MenuCommand.BackslashSmall;
                                 break;
                         }
                         break;
                 }
                 break;
             }
-            case Tool.Palette:
+            case Tool.Eraser:
             {
                 int cellHeight = this.Height / 4;
                 int row = e.Y / cellHeight;
                 switch (row)
                 {
                     case 0:
-                        this.dotSize = Alignment.Size1;
+                        this.dotSize = Alignment.Small;
                         break;
 
                     case 1:
-                        this.dotSize = Alignment.Size2;
+                        this.dotSize = Alignment.Medium;
                         break;
 
                     case 2:
-                        this.dotSize = Alignment.Size4;
+                        this.dotSize = Alignment.Large;
                         break;
 
                     case 3:
-                        this.dotSize = Alignment.Size8;
+                        this.dotSize = Alignment.ExtraLarge;
                         break;
                 }
                 break;
             }
-            case Tool.Particle:
+            case Tool.Spray:
             {
                 int cellHeight = this.Height / 2;
                 int cellWidth = this.Width / 2;
@@ -1045,103 +1043,103 @@ public class PaletteControl : Control
                 // full-width cell.
                 if (row == 1)
                 {
-                    this.dotPattern = ScrollMode.RandomBoth;
+                    this.dotPattern = ScrollMode.Large;
                 }
                 else if (column == 0)
                 {
-                    this.dotPattern = ScrollMode.RandomFilled;
+                    this.dotPattern = ScrollMode.Small;
                 }
                 else
                 {
-                    this.dotPattern = ScrollMode.RandomEmpty;
+                    this.dotPattern = ScrollMode.Medium;
                 }
                 break;
             }
-            case Tool.Pixel:
+            case Tool.Line:
             {
                 int cellHeight = this.Height / 5;
                 int row = e.Y / cellHeight;
                 switch (row)
                 {
                     case 0:
-                        this.lineThickness = FileFormat.Alpha;
+                        this.lineThickness = FileFormat.Width1;
                         break;
 
                     case 1:
-                        this.lineThickness = FileFormat.Beta;
+                        this.lineThickness = FileFormat.Width2;
                         break;
 
                     case 2:
-                        this.lineThickness = FileFormat.Gamma;
+                        this.lineThickness = FileFormat.Width3;
                         break;
 
                     case 3:
-                        this.lineThickness = FileFormat.Delta;
+                        this.lineThickness = FileFormat.Width4;
                         break;
 
                     case 4:
-                        this.lineThickness = FileFormat.Epsilon;
+                        this.lineThickness = FileFormat.Width5;
                         break;
                 }
                 break;
             }
-            case Tool.Shape:
-            case Tool.Toolbar:
+            case Tool.Rectangle:
+            case Tool.Ellipse:
             {
                 int cellHeight = this.Height / 3;
                 int row = e.Y / cellHeight;
                 switch (row)
                 {
                     case 0:
-                        this.frameStyle = LogLevel.Square;
+                        this.frameStyle = LogLevel.Outline;
                         break;
 
                     case 1:
-                        this.frameStyle = LogLevel.Filled;
+                        this.frameStyle = LogLevel.FilledWithOutline;
                         break;
 
                     case 2:
-                        this.frameStyle = LogLevel.Circle;
+                        this.frameStyle = LogLevel.Filled;
                         break;
                 }
                 break;
             }
-            case Tool.Airbrush:
+            case Tool.Zoom:
             {
                 int cellHeight = this.Height / 4;
                 int row = e.Y / cellHeight;
                 switch (row)
                 {
                     case 0:
-                        this.zoom = BorderStyle.One;
+                        this.zoom = BorderStyle.Zoom100;
                         break;
 
                     case 1:
-                        this.zoom = BorderStyle.Two;
+                        this.zoom = BorderStyle.Zoom200;
                         break;
 
                     case 2:
-                        this.zoom = BorderStyle.Four;
+                        this.zoom = BorderStyle.Zoom400;
                         break;
 
                     case 3:
-                        this.zoom = BorderStyle.Five;
+                        this.zoom = BorderStyle.Zoom800;
                         break;
                 }
                 break;
             }
-            case Tool.Paint:
+            case Tool.Text:
             {
                 int cellHeight = this.Height / 2;
                 int row = e.Y / cellHeight;
                 switch (row)
                 {
                     case 0:
-                        this.layout = ViewMode.Empty;
+                        this.layout = ViewMode.Opaque;
                         break;
 
                     case 1:
-                        this.layout = ViewMode.Text;
+                        this.layout = ViewMode.Transparent;
                         break;
                 }
                 break;
@@ -1186,17 +1184,17 @@ public class PaletteControl : Control
 
     /// <summary>
     /// Restores the default choices without calling Invalidate or raising changed. The caller must
-    /// repaint. dotSize resets to Size4 here, not the initial Size2.
+    /// repaint. dotSize resets to Large here, not the initial Medium.
     /// </summary>
     internal void ResetDefaults()
     {
-        this.mode = Tool.Font;
-        this.frameStyle = LogLevel.Square;
-        this.symbol = MenuCommand.Top_Center;
-        this.dotSize = Alignment.Size4;
-        this.dotPattern = ScrollMode.RandomFilled;
-        this.lineThickness = FileFormat.Alpha;
-        this.zoom = BorderStyle.One;
-        this.layout = ViewMode.Empty;
+        this.mode = Tool.Pen;
+        this.frameStyle = LogLevel.Outline;
+        this.symbol = MenuCommand.RoundMedium;
+        this.dotSize = Alignment.Large;
+        this.dotPattern = ScrollMode.Small;
+        this.lineThickness = FileFormat.Width1;
+        this.zoom = BorderStyle.Zoom100;
+        this.layout = ViewMode.Opaque;
     }
 }

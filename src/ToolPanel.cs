@@ -25,9 +25,9 @@ public class ToolPanel : System.Windows.Forms.Control{
 	public event System.EventHandler ToolChanged;
 		
 	/// <summary>
-	/// Starts on DRAW to match the pen button checked in the constructor.
+	/// Starts on Pen to match the pen button checked in the constructor.
 	/// </summary>
-	private Tool m_nType = Tool.DRAW;
+	private Tool m_nType = Tool.Pen;
 	
 	public ToolPanel(){
 	    
@@ -35,7 +35,7 @@ public class ToolPanel : System.Windows.Forms.Control{
 		m_rectSelectButton.Location = new System.Drawing.Point(5,5);
 		m_rectSelectButton.Size = new System.Drawing.Size(20,20);
 		m_rectSelectButton.Text = "m_rectSelectButton";
-		m_rectSelectButton.ToolKind = Tool.FREECUT;
+		m_rectSelectButton.ToolKind = Tool.Selection;
 		m_rectSelectButton.Icon = BrateVik.Paint.Properties.Resources.Selection;
 		m_rectSelectButton.Clicked  += new EventHandler(OnToolButtonClick);
 		
@@ -43,7 +43,7 @@ public class ToolPanel : System.Windows.Forms.Control{
 		m_eraserButton.Location = new System.Drawing.Point(27,5);
 		m_eraserButton.Size = new System.Drawing.Size(20,20);
 		m_eraserButton.Text = "m_eraserButton";
-		m_eraserButton.ToolKind = Tool.ERASE;
+		m_eraserButton.ToolKind = Tool.Eraser;
 		m_eraserButton.Icon = BrateVik.Paint.Properties.Resources.Eraser;
 		m_eraserButton.Clicked  += new EventHandler(OnToolButtonClick);
 		
@@ -52,7 +52,7 @@ public class ToolPanel : System.Windows.Forms.Control{
 		m_dropperButton.Location = new System.Drawing.Point(5,27);
 		m_dropperButton.Size = new System.Drawing.Size(20,20);
 		m_dropperButton.Text = "m_dropperButton";
-		m_dropperButton.ToolKind = Tool.EYEDROPPER;
+		m_dropperButton.ToolKind = Tool.EyeDropper;
 		m_dropperButton.Icon = BrateVik.Paint.Properties.Resources.EyeDropper;
 		m_dropperButton.Clicked  += new EventHandler(OnToolButtonClick);
 		
@@ -61,7 +61,7 @@ public class ToolPanel : System.Windows.Forms.Control{
 		m_zoomButton.Location = new System.Drawing.Point(27,27);
 		m_zoomButton.Size = new System.Drawing.Size(20,20);
 		m_zoomButton.Text = "m_zoomButton";
-		m_zoomButton.ToolKind = Tool.ZOOM;
+		m_zoomButton.ToolKind = Tool.Zoom;
 		m_zoomButton.Icon = BrateVik.Paint.Properties.Resources.Zoom;
 		m_zoomButton.Clicked  += new EventHandler(OnToolButtonClick);
 		
@@ -69,7 +69,7 @@ public class ToolPanel : System.Windows.Forms.Control{
 		m_penButton.Location = new System.Drawing.Point(5,49);
 		m_penButton.Size = new System.Drawing.Size(20,20);
 		m_penButton.Text = "m_penButton";
-		m_penButton.ToolKind = Tool.DRAW;
+		m_penButton.ToolKind = Tool.Pen;
 		// The only button checked at start, matching the default tool.
 		m_penButton.IsChecked = true;
 		m_penButton.Icon = BrateVik.Paint.Properties.Resources.Pen;
@@ -79,7 +79,7 @@ public class ToolPanel : System.Windows.Forms.Control{
 		m_brushButton.Location = new System.Drawing.Point(27,49);
 		m_brushButton.Size = new System.Drawing.Size(20,20);
 		m_brushButton.Text = "m_brushButton";
-		m_brushButton.ToolKind = Tool.BRUSH;
+		m_brushButton.ToolKind = Tool.Brush;
 		m_brushButton.Icon = BrateVik.Paint.Properties.Resources.Brush;
 		m_brushButton.Clicked  += new EventHandler(OnToolButtonClick);
 		
@@ -88,7 +88,7 @@ public class ToolPanel : System.Windows.Forms.Control{
 		m_sprayButton.Location = new System.Drawing.Point(5,71);
 		m_sprayButton.Size = new System.Drawing.Size(20,20);
 		m_sprayButton.Text = "m_sprayButton";
-		m_sprayButton.ToolKind = Tool.SPRAY;
+		m_sprayButton.ToolKind = Tool.Spray;
 		m_sprayButton.Icon = BrateVik.Paint.Properties.Resources.Spray;
 		m_sprayButton.Clicked  += new EventHandler(OnToolButtonClick);
 		
@@ -96,7 +96,7 @@ public class ToolPanel : System.Windows.Forms.Control{
 		m_floodFillButton.Location = new System.Drawing.Point(27,71);
 		m_floodFillButton.Size = new System.Drawing.Size(20,20);
 		m_floodFillButton.Text = "m_floodFillButton";
-		m_floodFillButton.ToolKind = Tool.FILL;
+		m_floodFillButton.ToolKind = Tool.Fill;
 		m_floodFillButton.Icon = BrateVik.Paint.Properties.Resources.Fill;
 		m_floodFillButton.Clicked  += new EventHandler(OnToolButtonClick);
 		
@@ -104,7 +104,7 @@ public class ToolPanel : System.Windows.Forms.Control{
 		m_textButton.Location = new System.Drawing.Point(5,93);
 		m_textButton.Size = new System.Drawing.Size(20,20);
 		m_textButton.Text = "m_textButton";
-		m_textButton.ToolKind = Tool.TEXT;
+		m_textButton.ToolKind = Tool.Text;
 		m_textButton.Icon = BrateVik.Paint.Properties.Resources.Text;
 		m_textButton.Clicked  += new EventHandler(OnToolButtonClick);
 		
@@ -112,7 +112,7 @@ public class ToolPanel : System.Windows.Forms.Control{
 		m_lineButton.Location = new System.Drawing.Point(27,93);
 		m_lineButton.Size = new System.Drawing.Size(20,20);
 		m_lineButton.Text = "m_lineButton";
-		m_lineButton.ToolKind = Tool.LINE;
+		m_lineButton.ToolKind = Tool.Line;
 		m_lineButton.Icon = BrateVik.Paint.Properties.Resources.Line;
 		m_lineButton.Clicked  += new EventHandler(OnToolButtonClick);
 		
@@ -120,7 +120,7 @@ public class ToolPanel : System.Windows.Forms.Control{
 		m_rectButton.Location = new System.Drawing.Point(5,115);
 		m_rectButton.Size = new System.Drawing.Size(20,20);
 		m_rectButton.Text = "m_rectButton";
-		m_rectButton.ToolKind = Tool.BOX;
+		m_rectButton.ToolKind = Tool.Rectangle;
 		m_rectButton.Icon = BrateVik.Paint.Properties.Resources.Rectangle;
 		m_rectButton.Clicked  += new EventHandler(OnToolButtonClick);
 		
@@ -128,7 +128,7 @@ public class ToolPanel : System.Windows.Forms.Control{
 		m_ellipseButton.Location = new System.Drawing.Point(27,115);
 		m_ellipseButton.Size = new System.Drawing.Size(20,20);
 		m_ellipseButton.Text = "m_ellipseButton";
-		m_ellipseButton.ToolKind = Tool.CURCLE;
+		m_ellipseButton.ToolKind = Tool.Ellipse;
 		m_ellipseButton.Icon = BrateVik.Paint.Properties.Resources.Ellipse;
 		m_ellipseButton.Clicked  += new EventHandler(OnToolButtonClick);
 		
@@ -264,7 +264,7 @@ public class ToolPanel : System.Windows.Forms.Control{
 	/// </summary>
 	public void ResetTool()
 	{
-		m_nType = Tool.DRAW;
+		m_nType = Tool.Pen;
 		foreach (System.Windows.Forms.Control control in Controls) {
 			if (control is ToolButton) {
 				((ToolButton)control).IsChecked = false;

@@ -251,18 +251,18 @@ namespace BrateVik.Paint
             // m_paintControl
             // 
             this.m_paintControl.SecondaryColor(System.Drawing.Color.White);
-            this.m_paintControl.Shape(MenuCommand.LW2);
-            this.m_paintControl.BrushSize(Alignment.EW1);
+            this.m_paintControl.Shape(MenuCommand.RoundMedium);
+            this.m_paintControl.BrushSize(Alignment.Small);
             this.m_paintControl.PrimaryColor(System.Drawing.Color.Black);
-            this.m_paintControl.LineWidth(FileFormat.Hollow);
+            this.m_paintControl.LineWidth(FileFormat.Width1);
             this.m_paintControl.Location = new System.Drawing.Point(53, 0);
-            this.m_paintControl.CurrentTool(Tool.FreeHandDraw);
+            this.m_paintControl.CurrentTool(Tool.Pen);
             this.m_paintControl.IsLocked(false);
-            this.m_paintControl.Fill(LogLevel.N);
+            this.m_paintControl.Fill(LogLevel.Outline);
             this.m_paintControl.Size = new System.Drawing.Size(187, 233);
-            this.m_paintControl.SprayDensity(ScrollMode.Light);
-            this.m_paintControl.Background(ViewMode.Horizontal);
-            this.m_paintControl.Zoom(global::BorderStyle.Small);
+            this.m_paintControl.SprayDensity(ScrollMode.Small);
+            this.m_paintControl.Background(ViewMode.Opaque);
+            this.m_paintControl.Zoom(global::BorderStyle.Zoom100);
             this.m_paintControl.AddChanged(new System.EventHandler(this.OnPaintChanged));
             // 
             // m_colorPanel
@@ -323,17 +323,17 @@ namespace BrateVik.Paint
         {
             // The text tool always uses the small setting, which is forced here before the options
             // are copied to the canvas.
-            if (m_leftToolBar.CurrentTool == Tool.String)
-                m_leftToolBar.OptionsPanel.Zoom(global::BorderStyle.Small);
+            if (m_leftToolBar.CurrentTool == Tool.Text)
+                m_leftToolBar.OptionsPanel.SetZoom(global::BorderStyle.Zoom100);
             
             m_paintControl.CurrentTool(m_leftToolBar.CurrentTool);
-            m_paintControl.Zoom(m_leftToolBar.OptionsPanel.Zoom());
-            m_paintControl.Fill(m_leftToolBar.OptionsPanel.Fill());
-            m_paintControl.Shape(m_leftToolBar.OptionsPanel.Shape());
-            m_paintControl.BrushSize(m_leftToolBar.OptionsPanel.BrushSize());
-            m_paintControl.SprayDensity(m_leftToolBar.OptionsPanel.SprayDensity());
-            m_paintControl.LineWidth(m_leftToolBar.OptionsPanel.LineWidth());
-            m_paintControl.Background(m_leftToolBar.OptionsPanel.Background());
+            m_paintControl.Zoom(m_leftToolBar.OptionsPanel.GetZoom());
+            m_paintControl.Fill(m_leftToolBar.OptionsPanel.GetFrameStyle());
+            m_paintControl.Shape(m_leftToolBar.OptionsPanel.GetSymbol());
+            m_paintControl.BrushSize(m_leftToolBar.OptionsPanel.GetDotSize());
+            m_paintControl.SprayDensity(m_leftToolBar.OptionsPanel.GetDotPattern());
+            m_paintControl.LineWidth(m_leftToolBar.OptionsPanel.GetLineThickness());
+            m_paintControl.Background(m_leftToolBar.OptionsPanel.GetLayout());
         }
 
         
