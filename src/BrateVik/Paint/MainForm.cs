@@ -314,7 +314,7 @@ namespace BrateVik.Paint
             m_paintControl.PrimaryColor(m_colorPanel.ForegroundColor);
         }
 
-        static void main()
+        static void Main()
         {
             Application.Run(new MainForm());
         }
