@@ -8,6 +8,7 @@ using System.Runtime.InteropServices;
 /// </summary>
 public class ProcessLauncher
 {
+	[StructLayout(LayoutKind.Sequential)]
 	public class ProcessInformation
 	{
 		/// <summary>
