@@ -156,10 +156,10 @@ public partial class PaintCanvas {
             double normalX = (from.Y - to.Y) * (width / 2.0) / length;
             double normalY = (to.X - from.X) * (width / 2.0) / length;
             return new Point[] {
-                        new Point((int) Math.Round(from.X + normalX), (int) Math.Round(from.Y + normalY)),
-                        new Point((int) Math.Round(to.X + normalX), (int) Math.Round(to.Y + normalY)),
-                        new Point((int) Math.Round(to.X - normalX), (int) Math.Round(to.Y - normalY)),
-                        new Point((int) Math.Round(from.X - normalX), (int) Math.Round(from.Y - normalY))
+                        new Point((int) Math.Floor(from.X + normalX + 0.5), (int) Math.Floor(from.Y + normalY + 0.5)),
+                        new Point((int) Math.Floor(to.X + normalX + 0.5), (int) Math.Floor(to.Y + normalY + 0.5)),
+                        new Point((int) Math.Floor(to.X - normalX + 0.5), (int) Math.Floor(to.Y - normalY + 0.5)),
+                        new Point((int) Math.Floor(from.X - normalX + 0.5), (int) Math.Floor(from.Y - normalY + 0.5))
             };
         }
 }

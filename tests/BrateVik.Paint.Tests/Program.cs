@@ -27,7 +27,12 @@ static class Program
 
     public static T Get<T>(object target, string field)
     {
-        return (T) target.GetType().GetField(field, Members).GetValue(target);
+        Type type = target.GetType();
+        while (type.GetField(field, Members) == null)
+        {
+            type = type.BaseType;
+        }
+        return (T) type.GetField(field, Members).GetValue(target);
     }
 
     public static object Call(object target, string method, params object[] arguments)
