@@ -125,12 +125,7 @@ public class CanvasTests
                 Pick(form, Tool.Line, width - 1, 5);
                 int y = width * 20;
                 Drag(canvas, P(10, y), P(40, y), P(80, y));
-                int painted = 0;
-                for (int row = y - 4; row <= y + 4; row++)
-                {
-                    painted += Pixel(canvas, 50, row).ToArgb() == Black.ToArgb() ? 1 : 0;
-                }
-                Assert.Equal(width, painted);
+                Assert.Equal(width, Count(canvas, new Rectangle(50, y - 4, 1, 9), Black));
             }
         }
     }
@@ -344,7 +339,7 @@ public class CanvasTests
         {
             PaintCanvas canvas = NewPicture(form);
             Drag(canvas, P(10, 10), P(30, 10));
-            Form prompt = Modal(() => Menu(form, "newMenuItemClick"), dialog => dialog.DialogResult = DialogResult.Cancel);
+            Modal(() => Menu(form, "newMenuItemClick"), dialog => dialog.DialogResult = DialogResult.Cancel);
             AssertPixel(Black, canvas, 20, 10);
             Modal(() => Menu(form, "newMenuItemClick"), dialog => dialog.DialogResult = DialogResult.No);
             AssertPixel(White, canvas, 20, 10);
