@@ -38,12 +38,19 @@ public class MainFormTests
             }
             Assert.False(Get<ToolPanel>(form, "m_leftToolBar").Visible);
             Assert.False(Get<ColorPicker>(form, "m_colorPanel").Visible);
-            Assert.Equal(new Rectangle(0, 0, form.Width, form.Height), canvas.Bounds);
+            Assert.Equal(Rectangle.FromLTRB(0, toolBar.Bottom, form.ClientSize.Width, form.ClientSize.Height), canvas.Bounds);
 
-            toolBar.Buttons[0].Pushed = true;
-            Call(toolBar, "OnButtonClick", new ToolBarButtonClickEventArgs(toolBar.Buttons[0]));
-            Assert.True(Get<ToolPanel>(form, "m_leftToolBar").Visible);
-            Assert.Equal(Get<ToolPanel>(form, "m_leftToolBar").Width, canvas.Left);
+            foreach (ToolBarButton button in toolBar.Buttons)
+            {
+                button.Pushed = true;
+                Call(toolBar, "OnButtonClick", new ToolBarButtonClickEventArgs(button));
+            }
+            ToolPanel panel = Get<ToolPanel>(form, "m_leftToolBar");
+            ColorPicker colours = Get<ColorPicker>(form, "m_colorPanel");
+            Assert.True(panel.Visible && colours.Visible);
+            Assert.Equal(Rectangle.FromLTRB(0, toolBar.Bottom, panel.Width, colours.Top), panel.Bounds);
+            Assert.Equal(Rectangle.FromLTRB(panel.Width, toolBar.Bottom, form.ClientSize.Width, colours.Top), canvas.Bounds);
+            Assert.Equal(form.ClientSize.Height, colours.Bottom);
         }
     }
 

@@ -293,6 +293,7 @@ namespace BrateVik.Paint
             this.Menu = this.m_mainMenu;
             this.Text = "Paint";
             this.Resize += new System.EventHandler(this.FormResize);
+            this.Load += new System.EventHandler(this.FormResize);
             this.Closing += new System.ComponentModel.CancelEventHandler(this.FormClosing);
             this.KeyDown += new System.Windows.Forms.KeyEventHandler(this.mainForm_KeyDown);
 
@@ -428,18 +429,19 @@ namespace BrateVik.Paint
 
         private void toolbarResize()
         {
-            m_leftToolBar.Location = new Point(0, 0);
+            int top = m_toolBar.Bottom;
+            m_leftToolBar.Location = new Point(0, top);
             // The side toolbar and the canvas stop above the colour panel only while the panel is
             // visible, and they take the full height when it is hidden.
-            m_leftToolBar.Height = this.Height - (m_colorPanel.Visible ? m_colorPanel.Height : 0);
-            m_colorPanel.Location = new Point(0, this.Height - m_colorPanel.Height);
-            m_colorPanel.Width = this.Width;
+            m_leftToolBar.Height = this.ClientSize.Height - top - (m_colorPanel.Visible ? m_colorPanel.Height : 0);
+            m_colorPanel.Location = new Point(0, this.ClientSize.Height - m_colorPanel.Height);
+            m_colorPanel.Width = this.ClientSize.Width;
 
-            m_paintControl.Location = new Point(m_leftToolBar.Visible ? m_leftToolBar.Width : 0, 0);
+            m_paintControl.Location = new Point(m_leftToolBar.Visible ? m_leftToolBar.Width : 0, top);
             // When the side toolbar is visible, the canvas width excludes the toolbar width, which
             // equals the canvas's left edge.
-            m_paintControl.Width = this.Width - (m_leftToolBar.Visible ? m_paintControl.Left : 0);
-            m_paintControl.Height = this.Height - (m_colorPanel.Visible ? m_colorPanel.Height : 0);
+            m_paintControl.Width = this.ClientSize.Width - (m_leftToolBar.Visible ? m_paintControl.Left : 0);
+            m_paintControl.Height = this.ClientSize.Height - top - (m_colorPanel.Visible ? m_colorPanel.Height : 0);
         }
 
         private void m_toolBar_ButtonClick(object sender, ToolBarButtonClickEventArgs e)
