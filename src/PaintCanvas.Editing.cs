@@ -5,6 +5,10 @@ using System.Windows.Forms;
 public partial class PaintCanvas {
         public PaintCanvas() {
             this.InitializeImages();
+            using (Graphics graphics = Graphics.FromImage(this.canvasImage)) {
+                graphics.Clear(Color.White);
+            }
+            this.SaveBaseImage();
             this.zoomFactor = this.GetZoomFactor();
             this.horizontalScrollBar = new HScrollBar();
             this.verticalScrollBar = new VScrollBar();
@@ -62,6 +66,7 @@ public partial class PaintCanvas {
 
         protected override void OnMouseUp(MouseEventArgs mouseEventArgs) {
             base.OnMouseUp(mouseEventArgs);
+            this.sprayTimer.Enabled = false;
             if (!this.mouseIsDown) {
                 return;
             }

@@ -148,7 +148,7 @@ public partial class PaintCanvas : ScrollableControl {
         }
 
         /// <summary>
-        /// The timer keeps running between presses, but it sprays only while the button is held.
+        /// The timer runs from a press with the spray until its release.
         /// Each tick adds a fresh set of random dots at the current point.
         /// </summary>
         protected void OnSprayTimerTick(object sender, EventArgs eventArgs) {
@@ -866,6 +866,7 @@ public partial class PaintCanvas : ScrollableControl {
                 if (this.currentTool != Tool.Zoom && this.currentTool != Tool.EyeDropper && !this.isEditingText && (this.currentTool != Tool.Selection || this.selectionState == Orientation.None)) {
                     this.SaveBaseImage();
                 }
+                this.mouseIsDown = true;
                 switch (this.currentTool) {
                     case Tool.Selection:
                         switch (this.selectionState) {
@@ -913,7 +914,6 @@ public partial class PaintCanvas : ScrollableControl {
                     case Tool.Zoom:
                         break;
                 }
-                this.mouseIsDown = true;
             }
         }
 

@@ -91,6 +91,12 @@ public class CanvasTests
             Assert.InRange(dots, 2, 25 * 4);
             Wait(250);
             Assert.Equal(dots, Count(canvas, new Rectangle(30, 30, 41, 41), Black));
+
+            Pick(form, Tool.EyeDropper);
+            Press(canvas, 120, 150);
+            Wait(350);
+            Release(canvas, 120, 150);
+            Assert.Equal(0, Count(canvas, new Rectangle(100, 130, 41, 41), Black));
         }
     }
 
@@ -104,7 +110,11 @@ public class CanvasTests
             Drag(canvas, P(20, 20), P(60, 60));
             canvas.PrimaryColor(Color.Red);
             Pick(form, Tool.Fill);
-            Drag(canvas, P(40, 40));
+            canvas.BeginInvoke((Action) (() => Release(canvas, 40, 40)));
+            Press(canvas, 40, 40);
+            Pick(form, Tool.Line);
+            Call(canvas, "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, 100, 100, 0));
+            AssertPixel(White, canvas, 80, 80);
             AssertPixel(Color.Red, canvas, 21, 21);
             AssertPixel(Color.Red, canvas, 59, 59);
             AssertPixel(Black, canvas, 20, 40);
@@ -181,7 +191,7 @@ public class CanvasTests
         }
     }
 
-    static int Count(PaintCanvas canvas, Rectangle area, Color color)
+    public static int Count(PaintCanvas canvas, Rectangle area, Color color)
     {
         int count = 0;
         for (int x = area.Left; x < area.Right; x++)

@@ -21,6 +21,8 @@ public class MainFormTests
             Assert.True(Canvas(form).Visible);
             Assert.True(Get<ColorPicker>(form, "m_colorPanel").Visible);
             Assert.Equal(Tool.Pen, Canvas(form).CurrentTool());
+            Assert.Equal(180 * 200, CanvasTests.Count(Canvas(form), new Rectangle(0, 0, 180, 200), Color.White));
+            Assert.False(Canvas(form).IsLocked());
         }
     }
 
