@@ -96,6 +96,10 @@ public class ColorPicker : System.Windows.Forms.Control {
 		
 		// Re-create the cache
 		RecreateCache(ClientRectangle);
+
+		// Notify listeners of the reset colours
+		if (SelectionChanged != null)
+			SelectionChanged( this, new EventArgs() );
 	}
 	
 	/// <summary>

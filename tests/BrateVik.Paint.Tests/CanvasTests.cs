@@ -348,12 +348,20 @@ public class CanvasTests
         using (MainForm form = Start())
         {
             PaintCanvas canvas = NewPicture(form);
+            ColorPicker colours = Get<ColorPicker>(form, "m_colorPanel");
+            Press(colours, 49, 22);
+            Wait(1200);
+            Release(colours, 49, 22);
+            Press(colours, 63, 8);
+            Release(colours, 63, 8);
             Drag(canvas, P(10, 10), P(30, 10));
             Modal(() => Menu(form, "newMenuItemClick"), dialog => dialog.DialogResult = DialogResult.Cancel);
-            AssertPixel(Black, canvas, 20, 10);
+            AssertPixel(Get<Color[]>(colours, "paletteColors")[2], canvas, 20, 10);
             Modal(() => Menu(form, "newMenuItemClick"), dialog => dialog.DialogResult = DialogResult.No);
             AssertPixel(White, canvas, 20, 10);
             Assert.False(canvas.IsLocked());
+            Drag(canvas, P(10, 30), P(30, 30));
+            AssertPixel(Black, canvas, 20, 30);
         }
     }
 
