@@ -175,6 +175,7 @@ public partial class PaintCanvas : ScrollableControl {
                 foreach (Point point in points) {
                     graphics.FillRectangle(brush, point.X, point.Y, 1, 1);
                 }
+                brush.Dispose();
             } finally {
                 graphics.Dispose();
             }
@@ -892,6 +893,10 @@ public partial class PaintCanvas : ScrollableControl {
                     case Tool.Fill:
                         // Flood fill: the scanner widens the frontier in passes until no boundary
                         // points remain. The marked pixels are then painted all at once.
+                        // A press beyond the picture's right or bottom edge has no pixel to fill from.
+                        if (this.currentX >= this.canvasImage.Width || this.currentY >= this.canvasImage.Height) {
+                            break;
+                        }
                         Bitmap bitmap = (Bitmap) this.canvasImage;
                         Color pixel = bitmap.GetPixel(this.currentX, this.currentY);
                         Point[] pointArr = new Point[1] {
@@ -1007,7 +1012,7 @@ public partial class PaintCanvas : ScrollableControl {
                         graphics.Dispose();
                     }
                 }
-                base.Invalidate(rectangle);
+                base.Invalidate(this.ToClientRectangle(rectangle));
             }
         }
 
@@ -1034,7 +1039,7 @@ public partial class PaintCanvas : ScrollableControl {
             Brush brush2 = new SolidBrush(this.primaryColor);
             try {
                 // Text is indented 2 pixels inside the frame.
-                graphics.DrawString(text, this.Font, brush2, new Rectangle(rectangle.X + 2, this.textBounds.Y, rectangle.Width - 3, rectangle.Height));
+                graphics.DrawString(text, this.Font, brush2, new Rectangle(rectangle.X + 2, rectangle.Y, rectangle.Width - 3, rectangle.Height));
             } finally {
                 brush2.Dispose();
             }
@@ -1073,9 +1078,10 @@ public partial class PaintCanvas : ScrollableControl {
             } finally {
                 graphics.Dispose();
             }
-            // The invalidated area is the drag box plus 5 pixels on each side, to cover pen width
-            // and outline overhang.
-            base.Invalidate(new Rectangle(Math.Min(this.startX, this.currentX) - 5, Math.Min(this.startY, this.currentY) - 5, Math.Abs(this.currentX - this.startX) + 10, Math.Abs(this.currentY - this.startY) + 10));
+            // The invalidated area is the drag box, grown to the previous point so a shrinking
+            // preview is erased, plus 5 pixels on each side, to cover pen width and outline
+            // overhang, in client pixels.
+            base.Invalidate(this.ToClientRectangle(Rectangle.FromLTRB(Math.Min(this.startX, Math.Min(this.lastX, this.currentX)) - 5, Math.Min(this.startY, Math.Min(this.lastY, this.currentY)) - 5, Math.Max(this.startX, Math.Max(this.lastX, this.currentX)) + 5, Math.Max(this.startY, Math.Max(this.lastY, this.currentY)) + 5)));
         }
 
         protected override void OnKeyPress(KeyPressEventArgs keyPressEventArgs) {
@@ -1134,6 +1140,7 @@ public partial class PaintCanvas : ScrollableControl {
             using (Graphics graphics = Graphics.FromImage(this.canvasImage)) {
                 Brush brush = new SolidBrush(this.secondaryColor);
                 graphics.FillRectangle(brush, this.selectionBounds);
+                brush.Dispose();
             }
             this.selectionState = Orientation.None;
             this.currentTool = Tool.Selection;
@@ -1173,6 +1180,7 @@ public partial class PaintCanvas : ScrollableControl {
                 using (Graphics graphics = Graphics.FromImage(this.canvasImage)) {
                     Brush brush = new SolidBrush(this.secondaryColor);
                     graphics.FillRectangle(brush, this.selectionBounds);
+                    brush.Dispose();
                 }
             } else {
                 using (Graphics graphics2 = Graphics.FromImage(this.canvasImage)) {
@@ -1196,14 +1204,14 @@ public partial class PaintCanvas : ScrollableControl {
         /// the scroll bars.
         /// </summary>
         internal void ResizeCanvas(int width, int height) {
-            Bitmap bitmap = new Bitmap(DpiScaler.DefaultWidth, DpiScaler.DefaultHeight);
+            Bitmap bitmap = new Bitmap(width, height);
             Rectangle rectangle = new Rectangle(0, 0, Math.Min(this.canvasImage.Width, bitmap.Width), Math.Min(this.canvasImage.Height, bitmap.Height));
             using (Graphics graphics = Graphics.FromImage(bitmap)) {
                 graphics.Clear(this.secondaryColor);
                 graphics.DrawImage(this.canvasImage, rectangle, rectangle, GraphicsUnit.Pixel);
             }
             this.canvasImage = bitmap;
-            this.baseImage = new Bitmap(DpiScaler.DefaultWidth, DpiScaler.DefaultHeight);
+            this.baseImage = new Bitmap(width, height);
             this.SaveBaseImage();
             this.ApplyZoom(this.zoom);
         }
@@ -1234,6 +1242,7 @@ public partial class PaintCanvas : ScrollableControl {
             using (Graphics graphics = Graphics.FromImage(this.canvasImage)) {
                 Brush brush = new SolidBrush(this.secondaryColor);
                 graphics.FillRectangle(brush, new Rectangle(0, 0, this.canvasImage.Width, this.canvasImage.Height));
+                brush.Dispose();
             }
             base.Invalidate();
         }

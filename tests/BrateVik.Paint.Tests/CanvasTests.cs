@@ -120,6 +120,11 @@ public class CanvasTests
             AssertPixel(Black, canvas, 20, 40);
             AssertPixel(White, canvas, 19, 40);
             AssertPixel(White, canvas, 100, 100);
+
+            Pick(form, Tool.Fill);
+            Press(canvas, 184, 100);
+            Release(canvas, 184, 100);
+            AssertPixel(Color.Red, canvas, 21, 21);
         }
     }
 
@@ -188,17 +193,47 @@ public class CanvasTests
             Assert.True(Count(canvas, new Rectangle(10, 10, opaque.Width, opaque.Height), Black) > 0);
             Assert.True(Count(canvas, new Rectangle(10, 100, opaque.Width, opaque.Height), Black) > 0);
             Assert.Equal(0, Count(canvas, new Rectangle(10, 100, opaque.Width, opaque.Height), Color.Red));
+
+            Modal(() => Menu(form, "resizeMenuItem_Click"), dialog => {
+                Get<NumericUpDown>(dialog, "heightInput").Value = 400;
+                dialog.DialogResult = DialogResult.OK;
+            });
+            Get<VScrollBar>(canvas, "verticalScrollBar").Value = 150;
+            Pick(form, Tool.Text, 0, 2);
+            Drag(canvas, P(10, 10));
+            Call(canvas, "OnKeyPress", new KeyPressEventArgs('M'));
+            Rectangle frame = Get<Rectangle>(canvas, "textBounds");
+            Assert.Equal(new Point(10, 160), frame.Location);
+            frame.Offset(0, -150);
+            using (Bitmap screen = new Bitmap(canvas.Width, canvas.Height))
+            {
+                using (Graphics graphics = Graphics.FromImage(screen))
+                {
+                    Call(canvas, "OnPaint", new PaintEventArgs(graphics, new Rectangle(Point.Empty, canvas.Size)));
+                }
+                frame.Inflate(-1, -1);
+                Assert.True(Count(screen, frame, Black) > 0);
+            }
+            Rectangle repainted = Rectangle.Empty;
+            canvas.Invalidated += (sender, e) => repainted = e.InvalidRect;
+            canvas.GetCommittedImage();
+            Assert.True(repainted.Contains(frame));
         }
     }
 
     public static int Count(PaintCanvas canvas, Rectangle area, Color color)
+    {
+        return Count((Bitmap) Get<Image>(canvas, "canvasImage"), area, color);
+    }
+
+    public static int Count(Bitmap bitmap, Rectangle area, Color color)
     {
         int count = 0;
         for (int x = area.Left; x < area.Right; x++)
         {
             for (int y = area.Top; y < area.Bottom; y++)
             {
-                count += Pixel(canvas, x, y).ToArgb() == color.ToArgb() ? 1 : 0;
+                count += bitmap.GetPixel(x, y).ToArgb() == color.ToArgb() ? 1 : 0;
             }
         }
         return count;
@@ -239,6 +274,12 @@ public class CanvasTests
             AssertPixel(Black, canvas, 10, 2);
             AssertPixel(Black, canvas, 19, 2);
             AssertPixel(White, canvas, 9, 2);
+
+            Pick(form, Tool.Line);
+            Rectangle repainted = Rectangle.Empty;
+            canvas.Invalidated += (sender, e) => repainted = e.InvalidRect;
+            Drag(canvas, P(8, 40), P(72, 40), P(16, 40));
+            Assert.True(repainted.Contains(new Rectangle(8, 40, 64, 1)));
         }
     }
 
