@@ -49,6 +49,16 @@ public class ColorPicker : System.Windows.Forms.Control {
 		
 		ResetPalette();
 	}
+
+	protected override void Dispose(bool disposing) {
+		if (disposing) {
+			holdTimer.Dispose();
+			if (m_imageCache != null) {
+				m_imageCache.Dispose();
+			}
+		}
+		base.Dispose(disposing);
+	}
 	
 	// Initialize colors.  Create the color palette.
 	public void ResetPalette() {
@@ -306,6 +316,7 @@ public class ColorPicker : System.Windows.Forms.Control {
             
             pressedIndex = -1;
 		}
+		form.Dispose();
 	}
 	
 	protected override void OnMouseMove(MouseEventArgs that) {
@@ -327,13 +338,13 @@ public class ColorPicker : System.Windows.Forms.Control {
 		int row = (y - (cellGap * 2)) / (cellSize + cellGap);
 		
 		// Offsets at or beyond cellSize fall into the gap between cells and count as a miss; e.g.
-		// with pitch 14 an offset of 12 or 13 is a gap.
+		// with pitch 14 an offset of 12 or 13 is a gap. A negative offset lies above the grid.
 		int hOffset = (x - left) % (cellSize + cellGap);
 		int vOffset = (y - (cellGap * 2)) % (cellSize + cellGap);
 		
 		int boxNumber = row * 14 + col;
 		
-		if (x > left && col >= 0 && col < 14 && row >= 0 && (boxNumber) >= 0 && (boxNumber) < 28 && hOffset < cellSize && vOffset < cellSize) {
+		if (x > left && col >= 0 && col < 14 && row >= 0 && (boxNumber) >= 0 && (boxNumber) < 28 && hOffset < cellSize && vOffset >= 0 && vOffset < cellSize) {
 			return boxNumber;
 		}
 		return -1;

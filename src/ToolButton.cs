@@ -37,6 +37,9 @@ public class ToolButton : System.Windows.Forms.Control {
 	}
 	
 	protected override void Dispose(bool disposing) {
+		if (disposing) {
+			m_attr.Dispose();
+		}
 		base.Dispose(disposing);
 	}
 

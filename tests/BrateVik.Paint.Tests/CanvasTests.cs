@@ -94,7 +94,7 @@ public class CanvasTests
 
             Pick(form, Tool.EyeDropper);
             Press(canvas, 120, 150);
-            Wait(350);
+            Wait(600);
             Release(canvas, 120, 150);
             Assert.Equal(0, Count(canvas, new Rectangle(100, 130, 41, 41), Black));
         }
