@@ -893,7 +893,7 @@ public partial class PaintCanvas : ScrollableControl {
                     case Tool.Fill:
                         // Flood fill: the scanner widens the frontier in passes until no boundary
                         // points remain. The marked pixels are then painted all at once.
-                        // A press beyond the picture's right or bottom edge has no pixel to fill from.
+                        // A press beyond the picture's right or bottom edge fills nothing.
                         if (this.currentX >= this.canvasImage.Width || this.currentY >= this.canvasImage.Height) {
                             break;
                         }
