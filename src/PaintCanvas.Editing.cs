@@ -50,7 +50,7 @@ public partial class PaintCanvas {
                     this.DrawShapePreview();
                     break;
                 case Tool.Selection:
-                    if (this.selectionState == Orientation.None) {
+                    if (this.selectionState == SelectionState.None) {
                         this.selectionBounds = Rectangle.FromLTRB(Math.Min(this.startX, this.currentX), Math.Min(this.startY, this.currentY), Math.Max(this.startX, this.currentX), Math.Max(this.startY, this.currentY));
                         this.RenderSelection(true, this.selectionBounds);
                     } else {
@@ -73,11 +73,11 @@ public partial class PaintCanvas {
             this.mouseIsDown = false;
             switch (this.currentTool) {
                 case Tool.Selection:
-                    if (this.selectionState != Orientation.None) {
+                    if (this.selectionState != SelectionState.None) {
                         this.selectionBounds = this.pendingSelectionBounds;
                         this.isLocked = true;
                     } else if (this.selectionBounds.Width > 0 && this.selectionBounds.Height > 0) {
-                        this.selectionState = Orientation.Selected;
+                        this.selectionState = SelectionState.Selected;
                         this.selectionSource = this.selectionBounds;
                         this.pendingSelectionBounds = this.selectionBounds;
                     }
@@ -111,7 +111,7 @@ public partial class PaintCanvas {
         /// </summary>
         public void LoadPaint(Image image) {
             this.isEditingText = false;
-            this.selectionState = Orientation.None;
+            this.selectionState = SelectionState.None;
             this.selectionSource = default (Rectangle);
             this.selectionBounds = default (Rectangle);
             this.canvasImage = new Bitmap(image.Width, image.Height);
@@ -129,19 +129,19 @@ public partial class PaintCanvas {
         /// The copied image is placed at the visible top-left corner as a pasted selection.
         /// </summary>
         public void PasteDrawing() {
-            this.OpenSelection(Orientation.Pasted, default (Rectangle), new Rectangle(this.scrollOffset.X, this.scrollOffset.Y, this.floatingImage.Width, this.floatingImage.Height));
+            this.OpenSelection(SelectionState.Pasted, default (Rectangle), new Rectangle(this.scrollOffset.X, this.scrollOffset.Y, this.floatingImage.Width, this.floatingImage.Height));
         }
 
         public void SelectAll() {
             Rectangle all = new Rectangle(0, 0, this.canvasImage.Width, this.canvasImage.Height);
-            this.OpenSelection(Orientation.Selected, all, all);
+            this.OpenSelection(SelectionState.Selected, all, all);
         }
 
         /// <summary>
         /// Fixes whatever is open, then makes a new selection under the selection tool from the
         /// picture as it now stands.
         /// </summary>
-        void OpenSelection(Orientation state, Rectangle source, Rectangle bounds) {
+        void OpenSelection(SelectionState state, Rectangle source, Rectangle bounds) {
             this.CommitPending();
             this.currentTool = Tool.Selection;
             this.SaveBaseImage();

@@ -15,13 +15,13 @@ public partial class PaintCanvas : ScrollableControl {
         int startX;
         int startY;
         Tool currentTool;
-        LogLevel fillStyle;
-        MenuCommand brushShape;
-        Alignment eraserSize;
-        ScrollMode sprayDensity;
-        FileFormat lineWidth;
-        BorderStyle zoom;
-        ViewMode textBackground;
+        FillStyle fillStyle;
+        BrushShape brushShape;
+        EraserSize eraserSize;
+        SprayDensityLevel sprayDensity;
+        LineThickness lineWidth;
+        ZoomLevel zoom;
+        TextBackground textBackground;
         Timer sprayTimer;
         Timer pickTimer;
         Random random;
@@ -36,7 +36,7 @@ public partial class PaintCanvas : ScrollableControl {
         Rectangle textBounds;
         bool isEditingText;
         string textBuffer;
-        Orientation selectionState;
+        SelectionState selectionState;
         Rectangle selectionSource;
         Rectangle selectionBounds;
         Rectangle pendingSelectionBounds;
@@ -159,13 +159,13 @@ public partial class PaintCanvas : ScrollableControl {
             // The density setting chooses the circle diameter and also the number of dots, which
             // is the same value. A setting not listed sprays nothing.
             switch (this.sprayDensity) {
-                case ScrollMode.Small:
+                case SprayDensityLevel.Small:
                     points = RandomPointsInCircle(this.currentX, this.currentY, 9, this.random);
                     break;
-                case ScrollMode.Medium:
+                case SprayDensityLevel.Medium:
                     points = RandomPointsInCircle(this.currentX, this.currentY, 17, this.random);
                     break;
-                case ScrollMode.Large:
+                case SprayDensityLevel.Large:
                     points = RandomPointsInCircle(this.currentX, this.currentY, 25, this.random);
                     break;
             }
@@ -241,7 +241,7 @@ public partial class PaintCanvas : ScrollableControl {
                 if (this.isEditingText) {
                     this.CommitText();
                 }
-                if (this.currentTool == Tool.Selection && this.selectionState != Orientation.None) {
+                if (this.currentTool == Tool.Selection && this.selectionState != SelectionState.None) {
                     this.CommitSelection();
                 }
                 this.currentTool = v;
@@ -249,65 +249,65 @@ public partial class PaintCanvas : ScrollableControl {
             }
         }
 
-        public LogLevel Fill() {
+        public FillStyle Fill() {
             return this.fillStyle;
         }
 
-        public void Fill(LogLevel v) {
+        public void Fill(FillStyle v) {
             this.fillStyle = v;
             this.Invalidate();
         }
 
-        public MenuCommand Shape() {
+        public BrushShape Shape() {
             return this.brushShape;
         }
 
-        public void Shape(MenuCommand v) {
+        public void Shape(BrushShape v) {
             this.brushShape = v;
             this.Invalidate();
         }
 
-        public ViewMode Background() {
+        public TextBackground Background() {
             return this.textBackground;
         }
 
-        public void Background(ViewMode v) {
+        public void Background(TextBackground v) {
             this.textBackground = v;
             this.Invalidate();
         }
 
-        public Alignment BrushSize() {
+        public EraserSize BrushSize() {
             return this.eraserSize;
         }
 
-        public void BrushSize(Alignment v) {
+        public void BrushSize(EraserSize v) {
             this.eraserSize = v;
             this.Invalidate();
         }
 
-        public FileFormat LineWidth() {
+        public LineThickness LineWidth() {
             return this.lineWidth;
         }
 
-        public void LineWidth(FileFormat v) {
+        public void LineWidth(LineThickness v) {
             this.lineWidth = v;
             this.Invalidate();
         }
 
-        public ScrollMode SprayDensity() {
+        public SprayDensityLevel SprayDensity() {
             return this.sprayDensity;
         }
 
-        public void SprayDensity(ScrollMode v) {
+        public void SprayDensity(SprayDensityLevel v) {
             this.sprayDensity = v;
             this.Invalidate();
         }
 
-        public BorderStyle Zoom() {
+        public ZoomLevel Zoom() {
             return this.zoom;
         }
 
-        public void Zoom(BorderStyle v) {
+        public void Zoom(ZoomLevel v) {
             if (this.zoom != v) {
                 this.ApplyZoom(v);
             }
@@ -317,7 +317,7 @@ public partial class PaintCanvas : ScrollableControl {
         /// updatingScrollBars stays set while the bars are rebuilt, so the scroll handlers do not
         /// read half-updated values and overwrite scrollOffset.
         /// </summary>
-        void ApplyZoom(BorderStyle v) {
+        void ApplyZoom(ZoomLevel v) {
             this.zoom = v;
             this.updatingScrollBars = true;
             // The zoom factor has to be updated before RefreshScrollBars, which uses it to size
@@ -430,13 +430,13 @@ public partial class PaintCanvas : ScrollableControl {
         /// </summary>
         Point GetZoomFactor() {
             switch (this.zoom) {
-                case BorderStyle.Zoom100:
+                case ZoomLevel.Zoom100:
                     return new Point(1, 1);
-                case BorderStyle.Zoom200:
+                case ZoomLevel.Zoom200:
                     return new Point(2, 2);
-                case BorderStyle.Zoom400:
+                case ZoomLevel.Zoom400:
                     return new Point(4, 4);
-                case BorderStyle.Zoom800:
+                case ZoomLevel.Zoom800:
                     return new Point(8, 8);
                 default:
                     return new Point(1, 1);
@@ -454,7 +454,7 @@ public partial class PaintCanvas : ScrollableControl {
             // positive width and height.
             Rectangle rectangle = new Rectangle(Math.Min(this.startX, this.currentX), Math.Min(this.startY, this.currentY), Math.Abs(this.currentX - this.startX), Math.Abs(this.currentY - this.startY));
             switch (this.fillStyle) {
-                case LogLevel.Outline:
+                case FillStyle.Outline:
                     Pen pen = new Pen(this.primaryColor);
                     try {
                         graphics.DrawEllipse(pen, rectangle);
@@ -462,7 +462,7 @@ public partial class PaintCanvas : ScrollableControl {
                         pen.Dispose();
                     }
                     break;
-                case LogLevel.Filled:
+                case FillStyle.Filled:
                     Brush brush = new SolidBrush(this.primaryColor);
                     try {
                         graphics.FillEllipse(brush, rectangle);
@@ -470,7 +470,7 @@ public partial class PaintCanvas : ScrollableControl {
                         brush.Dispose();
                     }
                     break;
-                case LogLevel.FilledWithOutline:
+                case FillStyle.FilledWithOutline:
                     Brush fillBrush = new SolidBrush(this.secondaryColor);
                     try {
                         graphics.FillEllipse(fillBrush, rectangle);
@@ -491,7 +491,7 @@ public partial class PaintCanvas : ScrollableControl {
             graphics.DrawImage(this.baseImage, 0, 0);
             Rectangle rectangle = new Rectangle(Math.Min(this.startX, this.currentX), Math.Min(this.startY, this.currentY), Math.Abs(this.currentX - this.startX), Math.Abs(this.currentY - this.startY));
             switch (this.fillStyle) {
-                case LogLevel.Outline:
+                case FillStyle.Outline:
                     Pen pen = new Pen(this.primaryColor);
                     try {
                         graphics.DrawRectangle(pen, rectangle);
@@ -499,7 +499,7 @@ public partial class PaintCanvas : ScrollableControl {
                         pen.Dispose();
                     }
                     break;
-                case LogLevel.Filled:
+                case FillStyle.Filled:
                     Brush brush = new SolidBrush(this.primaryColor);
                     try {
                         graphics.FillRectangle(brush, rectangle);
@@ -507,7 +507,7 @@ public partial class PaintCanvas : ScrollableControl {
                         brush.Dispose();
                     }
                     break;
-                case LogLevel.FilledWithOutline:
+                case FillStyle.FilledWithOutline:
                     Brush fillBrush = new SolidBrush(this.secondaryColor);
                     try {
                         graphics.FillRectangle(fillBrush, rectangle);
@@ -532,24 +532,24 @@ public partial class PaintCanvas : ScrollableControl {
             graphics.DrawImage(this.baseImage, 0, 0);
             int width = 1;
             switch (this.lineWidth) {
-                case FileFormat.Width1:
+                case LineThickness.Width1:
                     width = 1;
                     break;
-                case FileFormat.Width2:
+                case LineThickness.Width2:
                     width = 2;
                     break;
-                case FileFormat.Width3:
+                case LineThickness.Width3:
                     width = 3;
                     break;
-                case FileFormat.Width4:
+                case LineThickness.Width4:
                     width = 4;
                     break;
-                case FileFormat.Width5:
+                case LineThickness.Width5:
                     width = 5;
                     break;
             }
             switch (this.lineWidth) {
-                case FileFormat.Width1:
+                case LineThickness.Width1:
                     Pen pen = new Pen(this.primaryColor);
                     try {
                         graphics.DrawLine(pen, this.startX, this.startY, this.currentX, this.currentY);
@@ -557,10 +557,10 @@ public partial class PaintCanvas : ScrollableControl {
                         pen.Dispose();
                     }
                     break;
-                case FileFormat.Width2:
-                case FileFormat.Width3:
-                case FileFormat.Width4:
-                case FileFormat.Width5:
+                case LineThickness.Width2:
+                case LineThickness.Width3:
+                case LineThickness.Width4:
+                case LineThickness.Width5:
                     Point[] pointArr = null;
                     Brush brush = new SolidBrush(this.primaryColor);
                     try {
@@ -599,12 +599,12 @@ public partial class PaintCanvas : ScrollableControl {
                     case Tool.Brush:
                         Point[] points;
                         switch (this.brushShape) {
-                            case MenuCommand.RoundSmall:
-                            case MenuCommand.RoundMedium:
-                            case MenuCommand.RoundLarge:
-                            case MenuCommand.SquareSmall:
-                            case MenuCommand.SquareMedium:
-                            case MenuCommand.SquareLarge:
+                            case BrushShape.RoundSmall:
+                            case BrushShape.RoundMedium:
+                            case BrushShape.RoundLarge:
+                            case BrushShape.SquareSmall:
+                            case BrushShape.SquareMedium:
+                            case BrushShape.SquareLarge:
                                 // Only the round and square brushes stamp along the interpolated
                                 // points. The slash shapes draw their own polygon in DrawBrush and
                                 // are given an empty point list.
@@ -634,22 +634,22 @@ public partial class PaintCanvas : ScrollableControl {
             Brush brush = new SolidBrush(this.secondaryColor);
             try {
                 switch (this.eraserSize) {
-                    case Alignment.Small:
+                    case EraserSize.Small:
                         foreach (Point point in pointArr) {
                             graphics.FillRectangle(brush, point.X - 2, point.Y - 2, 4, 4);
                         }
                         break;
-                    case Alignment.Medium:
+                    case EraserSize.Medium:
                         foreach (Point point2 in pointArr) {
                             graphics.FillRectangle(brush, point2.X - 3, point2.Y - 3, 6, 6);
                         }
                         break;
-                    case Alignment.Large:
+                    case EraserSize.Large:
                         foreach (Point point3 in pointArr) {
                             graphics.FillRectangle(brush, point3.X - 4, point3.Y - 4, 8, 8);
                         }
                         break;
-                    case Alignment.ExtraLarge:
+                    case EraserSize.ExtraLarge:
                         foreach (Point point4 in pointArr) {
                             graphics.FillRectangle(brush, point4.X - 5, point4.Y - 5, 10, 10);
                         }
@@ -670,55 +670,55 @@ public partial class PaintCanvas : ScrollableControl {
             try {
                 Pen pen;
                 switch (this.brushShape) {
-                    case MenuCommand.RoundSmall:
-                    case MenuCommand.RoundMedium:
-                    case MenuCommand.RoundLarge:
-                    case MenuCommand.SquareSmall:
-                    case MenuCommand.SquareMedium:
-                    case MenuCommand.SquareLarge:
+                    case BrushShape.RoundSmall:
+                    case BrushShape.RoundMedium:
+                    case BrushShape.RoundLarge:
+                    case BrushShape.SquareSmall:
+                    case BrushShape.SquareMedium:
+                    case BrushShape.SquareLarge:
                         switch (this.brushShape) {
-                            case MenuCommand.RoundSmall:
+                            case BrushShape.RoundSmall:
                                 foreach (Point point in pointArr) {
                                     graphics.FillEllipse(brush, point.X - 1, point.Y - 1, 2, 2);
                                 }
                                 return;
-                            case MenuCommand.RoundMedium:
+                            case BrushShape.RoundMedium:
                                 foreach (Point point2 in pointArr) {
                                     graphics.FillEllipse(brush, point2.X - 2, point2.Y - 2, 5, 5);
                                 }
                                 return;
-                            case MenuCommand.RoundLarge:
+                            case BrushShape.RoundLarge:
                                 foreach (Point point3 in pointArr) {
                                     graphics.FillEllipse(brush, point3.X - 3, point3.Y - 3, 7, 7);
                                 }
                                 return;
-                            case MenuCommand.SquareSmall:
+                            case BrushShape.SquareSmall:
                                 foreach (Point point4 in pointArr) {
                                     graphics.FillRectangle(brush, point4.X - 1, point4.Y - 1, 3, 3);
                                 }
                                 return;
-                            case MenuCommand.SquareMedium:
+                            case BrushShape.SquareMedium:
                                 foreach (Point point5 in pointArr) {
                                     graphics.FillRectangle(brush, point5.X - 2, point5.Y - 2, 5, 5);
                                 }
                                 return;
-                            case MenuCommand.SquareLarge:
+                            case BrushShape.SquareLarge:
                                 foreach (Point point6 in pointArr) {
                                     graphics.FillRectangle(brush, point6.X - 3, point6.Y - 3, 7, 7);
                                 }
                                 return;
                         }
                         return;
-                    case MenuCommand.SlashSmall:
-                    case MenuCommand.SlashMedium:
-                    case MenuCommand.SlashLarge:
-                    case MenuCommand.BackslashSmall:
-                    case MenuCommand.BackslashMedium:
-                    case MenuCommand.BackslashLarge:
+                    case BrushShape.SlashSmall:
+                    case BrushShape.SlashMedium:
+                    case BrushShape.SlashLarge:
+                    case BrushShape.BackslashSmall:
+                    case BrushShape.BackslashMedium:
+                    case BrushShape.BackslashLarge:
                         pen = new Pen(this.primaryColor);
                         try {
                             switch (this.brushShape) {
-                                case MenuCommand.SlashSmall:
+                                case BrushShape.SlashSmall:
                                     pointArr2 = new Point[]{
                                                 new Point(this.lastX + 1, this.lastY - 1),
                                                 new Point(this.currentX + 1, this.currentY - 1),
@@ -730,7 +730,7 @@ public partial class PaintCanvas : ScrollableControl {
                                     // parallelograms still cover whole pixels.
                                     graphics.DrawPolygon(pen, pointArr2);
                                     break;
-                                case MenuCommand.SlashMedium:
+                                case BrushShape.SlashMedium:
                                     pointArr2 = new Point[]{
                                                 new Point(this.lastX + 2, this.lastY - 2),
                                                 new Point(this.currentX + 2, this.currentY - 2),
@@ -740,7 +740,7 @@ public partial class PaintCanvas : ScrollableControl {
                                     graphics.FillPolygon(brush, pointArr2);
                                     graphics.DrawPolygon(pen, pointArr2);
                                     break;
-                                case MenuCommand.SlashLarge:
+                                case BrushShape.SlashLarge:
                                     pointArr2 = new Point[]{
                                                 new Point(this.lastX + 3, this.lastY - 3),
                                                 new Point(this.currentX + 3, this.currentY - 3),
@@ -750,7 +750,7 @@ public partial class PaintCanvas : ScrollableControl {
                                     graphics.FillPolygon(brush, pointArr2);
                                     graphics.DrawPolygon(pen, pointArr2);
                                     break;
-                                case MenuCommand.BackslashSmall:
+                                case BrushShape.BackslashSmall:
                                     pointArr2 = new Point[]{
                                                 new Point(this.lastX - 1, this.lastY - 1),
                                                 new Point(this.currentX - 1, this.currentY - 1),
@@ -760,7 +760,7 @@ public partial class PaintCanvas : ScrollableControl {
                                     graphics.FillPolygon(brush, pointArr2);
                                     graphics.DrawPolygon(pen, pointArr2);
                                     break;
-                                case MenuCommand.BackslashMedium:
+                                case BrushShape.BackslashMedium:
                                     pointArr2 = new Point[]{
                                                 new Point(this.lastX - 2, this.lastY - 2),
                                                 new Point(this.currentX - 2, this.currentY - 2),
@@ -770,7 +770,7 @@ public partial class PaintCanvas : ScrollableControl {
                                     graphics.FillPolygon(brush, pointArr2);
                                     graphics.DrawPolygon(pen, pointArr2);
                                     break;
-                                case MenuCommand.BackslashLarge:
+                                case BrushShape.BackslashLarge:
                                     pointArr2 = new Point[]{
                                                 new Point(this.lastX - 3, this.lastY - 3),
                                                 new Point(this.currentX - 3, this.currentY - 3),
@@ -864,22 +864,22 @@ public partial class PaintCanvas : ScrollableControl {
                 // The picture is saved as the base before any tool that changes the canvas. The
                 // base is not saved when the press only picks or magnifies, or when it keeps
                 // working on text or a selection that is already open.
-                if (this.currentTool != Tool.Zoom && this.currentTool != Tool.EyeDropper && !this.isEditingText && (this.currentTool != Tool.Selection || this.selectionState == Orientation.None)) {
+                if (this.currentTool != Tool.Zoom && this.currentTool != Tool.EyeDropper && !this.isEditingText && (this.currentTool != Tool.Selection || this.selectionState == SelectionState.None)) {
                     this.SaveBaseImage();
                 }
                 this.mouseIsDown = true;
                 switch (this.currentTool) {
                     case Tool.Selection:
                         switch (this.selectionState) {
-                            case Orientation.Selected:
-                            case Orientation.Pasted:
+                            case SelectionState.Selected:
+                            case SelectionState.Pasted:
                                 // A press outside the current selection drops it where it stands,
                                 // saves the result as the new base, and starts again with no
                                 // selection.
                                 if (!this.selectionBounds.Contains(this.startX, this.startY)) {
                                     this.RenderSelection(false, this.selectionBounds);
                                     this.SaveBaseImage();
-                                    this.selectionState = Orientation.None;
+                                    this.selectionState = SelectionState.None;
                                 }
                                 break;
                         }
@@ -933,7 +933,7 @@ public partial class PaintCanvas : ScrollableControl {
                 try {
                     graphics.DrawImage(this.baseImage, 0, 0);
                     switch (this.selectionState) {
-                        case Orientation.Selected:
+                        case SelectionState.Selected:
                             brush = new SolidBrush(this.secondaryColor);
                             try {
                                 // For a moved selection, its original area is cleared to the
@@ -945,7 +945,7 @@ public partial class PaintCanvas : ScrollableControl {
                             }
                             graphics.DrawImage(this.baseImage, rectangle, this.selectionSource, GraphicsUnit.Pixel);
                             break;
-                        case Orientation.Pasted:
+                        case SelectionState.Pasted:
                             if (this.floatingImage != null) {
                                 graphics.DrawImage(this.floatingImage, rectangle, new Rectangle(0, 0, this.floatingImage.Width, this.floatingImage.Height), GraphicsUnit.Pixel);
                             }
@@ -982,19 +982,19 @@ public partial class PaintCanvas : ScrollableControl {
 
         void CommitSelection() {
             switch (this.selectionState) {
-                case Orientation.Selected:
-                case Orientation.Pasted:
+                case SelectionState.Selected:
+                case SelectionState.Pasted:
                     // The selection is fixed at the pending bounds, and the state is then cleared
                     // whatever it was before.
                     this.selectionBounds = this.pendingSelectionBounds;
                     this.RenderSelection(false, this.selectionBounds);
                     break;
-                case Orientation.None:
+                case SelectionState.None:
                     break;
             }
             this.selectionSource = default (Rectangle);
             this.selectionBounds = default (Rectangle);
-            this.selectionState = Orientation.None;
+            this.selectionState = SelectionState.None;
         }
 
         void CommitText() {
@@ -1027,7 +1027,7 @@ public partial class PaintCanvas : ScrollableControl {
             }
             Brush brush = new SolidBrush(this.secondaryColor);
             try {
-                if (this.textBackground == ViewMode.Opaque) {
+                if (this.textBackground == TextBackground.Opaque) {
                     graphics.FillRectangle(brush, rectangle);
                 }
                 if (this.isEditingText) {
@@ -1119,7 +1119,7 @@ public partial class PaintCanvas : ScrollableControl {
         }
 
         public bool HasSelection() {
-            if (this.currentTool != Tool.Selection || this.selectionState == Orientation.None) {
+            if (this.currentTool != Tool.Selection || this.selectionState == SelectionState.None) {
                 return false;
             }
             return true;
@@ -1142,7 +1142,7 @@ public partial class PaintCanvas : ScrollableControl {
                 graphics.FillRectangle(brush, this.selectionBounds);
                 brush.Dispose();
             }
-            this.selectionState = Orientation.None;
+            this.selectionState = SelectionState.None;
             this.currentTool = Tool.Selection;
             this.selectionSource = default (Rectangle);
             this.selectionBounds = default (Rectangle);
@@ -1152,7 +1152,7 @@ public partial class PaintCanvas : ScrollableControl {
         public void DropSelection() {
             this.RenderSelection(false, this.selectionBounds);
             this.SaveBaseImage();
-            this.selectionState = Orientation.None;
+            this.selectionState = SelectionState.None;
             this.currentTool = Tool.Selection;
         }
 
@@ -1174,7 +1174,7 @@ public partial class PaintCanvas : ScrollableControl {
         /// pasted one is discarded by restoring baseImage.
         /// </summary>
         internal void CancelSelection() {
-            if (this.selectionState == Orientation.Selected) {
+            if (this.selectionState == SelectionState.Selected) {
                 this.RenderSelection(false, this.selectionBounds);
                 this.SaveBaseImage();
                 using (Graphics graphics = Graphics.FromImage(this.canvasImage)) {
@@ -1187,7 +1187,7 @@ public partial class PaintCanvas : ScrollableControl {
                     graphics2.DrawImage(this.baseImage, 0, 0);
                 }
             }
-            this.selectionState = Orientation.None;
+            this.selectionState = SelectionState.None;
             this.currentTool = Tool.Selection;
             this.selectionSource = default (Rectangle);
             this.selectionBounds = default (Rectangle);
@@ -1235,7 +1235,7 @@ public partial class PaintCanvas : ScrollableControl {
             if (this.currentTool == Tool.Text && this.isEditingText) {
                 this.CommitText();
             }
-            if (this.currentTool == Tool.Selection && this.selectionState != Orientation.None) {
+            if (this.currentTool == Tool.Selection && this.selectionState != SelectionState.None) {
                 this.CommitSelection();
             }
             this.SaveBaseImage();

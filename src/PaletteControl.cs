@@ -22,17 +22,17 @@ public class PaletteControl : Control
     /// and ignores clicks.
     /// </summary>
     private Tool mode = Tool.Pen;
-    private LogLevel frameStyle = LogLevel.Outline;
-    private MenuCommand symbol = MenuCommand.RoundMedium;
+    private FillStyle frameStyle = FillStyle.Outline;
+    private BrushShape symbol = BrushShape.RoundMedium;
     /// <summary>
     /// The field starts as Medium but ResetDefaults sets Large, so a new panel and a reset panel
     /// highlight different rows.
     /// </summary>
-    private Alignment dotSize = Alignment.Medium;
-    private ScrollMode dotPattern = ScrollMode.Small;
-    private FileFormat lineThickness = FileFormat.Width1;
-    private BorderStyle zoom = BorderStyle.Zoom100;
-    private ViewMode layout = ViewMode.Opaque;
+    private EraserSize dotSize = EraserSize.Medium;
+    private SprayDensityLevel dotPattern = SprayDensityLevel.Small;
+    private LineThickness lineThickness = LineThickness.Width1;
+    private ZoomLevel zoom = ZoomLevel.Zoom100;
+    private TextBackground layout = TextBackground.Opaque;
     private Color selectionColor = Color.Blue;
     private Color itemColor = Color.Black;
     private Color fillColor = Color.Silver;
@@ -83,78 +83,78 @@ public class PaletteControl : Control
         this.Invalidate();
     }
 
-    public LogLevel GetFrameStyle()
+    public FillStyle GetFrameStyle()
     {
         return this.frameStyle;
     }
 
-    public void SetFrameStyle(LogLevel value)
+    public void SetFrameStyle(FillStyle value)
     {
         this.frameStyle = value;
         this.Invalidate();
     }
 
-    public MenuCommand GetSymbol()
+    public BrushShape GetSymbol()
     {
         return this.symbol;
     }
 
-    public void SetSymbol(MenuCommand value)
+    public void SetSymbol(BrushShape value)
     {
         this.symbol = value;
         this.Invalidate();
     }
 
-    public Alignment GetDotSize()
+    public EraserSize GetDotSize()
     {
         return this.dotSize;
     }
 
-    public void SetDotSize(Alignment value)
+    public void SetDotSize(EraserSize value)
     {
         this.dotSize = value;
         this.Invalidate();
     }
 
-    public ViewMode GetLayout()
+    public TextBackground GetLayout()
     {
         return this.layout;
     }
 
-    public void SetLayout(ViewMode value)
+    public void SetLayout(TextBackground value)
     {
         this.layout = value;
         this.Invalidate();
     }
 
-    public ScrollMode GetDotPattern()
+    public SprayDensityLevel GetDotPattern()
     {
         return this.dotPattern;
     }
 
-    public void SetDotPattern(ScrollMode value)
+    public void SetDotPattern(SprayDensityLevel value)
     {
         this.dotPattern = value;
         this.Invalidate();
     }
 
-    public FileFormat GetLineThickness()
+    public LineThickness GetLineThickness()
     {
         return this.lineThickness;
     }
 
-    public void SetLineThickness(FileFormat value)
+    public void SetLineThickness(LineThickness value)
     {
         this.lineThickness = value;
         this.Invalidate();
     }
 
-    public BorderStyle GetZoom()
+    public ZoomLevel GetZoom()
     {
         return this.zoom;
     }
 
-    public void SetZoom(BorderStyle value)
+    public void SetZoom(ZoomLevel value)
     {
         this.zoom = value;
         this.Invalidate();
@@ -191,51 +191,51 @@ public class PaletteControl : Control
                     // FillRectangle gets a negative size (-4 by -4 with inset 2), so no highlight
                     // is drawn.
                     cell = new Rectangle();
-                    if (this.symbol == MenuCommand.RoundLarge)
+                    if (this.symbol == BrushShape.RoundLarge)
                     {
                         cell = this.CellBounds(3, 4, 0, 0);
                     }
-                    else if (this.symbol == MenuCommand.RoundMedium)
+                    else if (this.symbol == BrushShape.RoundMedium)
                     {
                         cell = this.CellBounds(3, 4, 1, 0);
                     }
-                    else if (this.symbol == MenuCommand.RoundSmall)
+                    else if (this.symbol == BrushShape.RoundSmall)
                     {
                         cell = this.CellBounds(3, 4, 2, 0);
                     }
-                    else if (this.symbol == MenuCommand.SquareLarge)
+                    else if (this.symbol == BrushShape.SquareLarge)
                     {
                         cell = this.CellBounds(3, 4, 0, 1);
                     }
-                    else if (this.symbol == MenuCommand.SquareMedium)
+                    else if (this.symbol == BrushShape.SquareMedium)
                     {
                         cell = this.CellBounds(3, 4, 1, 1);
                     }
-                    else if (this.symbol == MenuCommand.SquareSmall)
+                    else if (this.symbol == BrushShape.SquareSmall)
                     {
                         cell = this.CellBounds(3, 4, 2, 1);
                     }
-                    else if (this.symbol == MenuCommand.SlashLarge)
+                    else if (this.symbol == BrushShape.SlashLarge)
                     {
                         cell = this.CellBounds(3, 4, 0, 2);
                     }
-                    else if (this.symbol == MenuCommand.SlashMedium)
+                    else if (this.symbol == BrushShape.SlashMedium)
                     {
                         cell = this.CellBounds(3, 4, 1, 2);
                     }
-                    else if (this.symbol == MenuCommand.SlashSmall)
+                    else if (this.symbol == BrushShape.SlashSmall)
                     {
                         cell = this.CellBounds(3, 4, 2, 2);
                     }
-                    else if (this.symbol == MenuCommand.BackslashLarge)
+                    else if (this.symbol == BrushShape.BackslashLarge)
                     {
                         cell = this.CellBounds(3, 4, 0, 3);
                     }
-                    else if (this.symbol == MenuCommand.BackslashMedium)
+                    else if (this.symbol == BrushShape.BackslashMedium)
                     {
                         cell = this.CellBounds(3, 4, 1, 3);
                     }
-                    else if (this.symbol == MenuCommand.BackslashSmall)
+                    else if (this.symbol == BrushShape.BackslashSmall)
                     {
                         cell = this.CellBounds(3, 4, 2, 3);
                     }
@@ -259,7 +259,7 @@ public class PaletteControl : Control
                         size = 7;
                         cell = this.CellBounds(3, 4, 0, 0);
                         cell = new Rectangle(cell.X + ((cell.Width - size) / 2), cell.Y + ((cell.Height - size) / 2), size, size);
-                        if (this.symbol == MenuCommand.RoundLarge)
+                        if (this.symbol == BrushShape.RoundLarge)
                         {
                             e.Graphics.FillEllipse(selectedBrush, cell);
                         }
@@ -270,7 +270,7 @@ public class PaletteControl : Control
                         size = 5;
                         cell = this.CellBounds(3, 4, 1, 0);
                         cell = new Rectangle(cell.X + ((cell.Width - size) / 2), cell.Y + ((cell.Height - size) / 2), size, size);
-                        if (this.symbol == MenuCommand.RoundMedium)
+                        if (this.symbol == BrushShape.RoundMedium)
                         {
                             e.Graphics.FillEllipse(selectedBrush, cell);
                         }
@@ -281,7 +281,7 @@ public class PaletteControl : Control
                         size = 2;
                         cell = this.CellBounds(3, 4, 2, 0);
                         cell = new Rectangle(cell.X + ((cell.Width - size) / 2), cell.Y + ((cell.Height - size) / 2), size, size);
-                        if (this.symbol == MenuCommand.RoundSmall)
+                        if (this.symbol == BrushShape.RoundSmall)
                         {
                             e.Graphics.FillEllipse(selectedBrush, cell);
                         }
@@ -292,7 +292,7 @@ public class PaletteControl : Control
                         size = 7;
                         cell = this.CellBounds(3, 4, 0, 1);
                         cell = new Rectangle(cell.X + ((cell.Width - size) / 2), cell.Y + ((cell.Height - size) / 2), size, size);
-                        if (this.symbol == MenuCommand.SquareLarge)
+                        if (this.symbol == BrushShape.SquareLarge)
                         {
                             e.Graphics.FillRectangle(selectedBrush, cell);
                         }
@@ -303,7 +303,7 @@ public class PaletteControl : Control
                         size = 5;
                         cell = this.CellBounds(3, 4, 1, 1);
                         cell = new Rectangle(cell.X + ((cell.Width - size) / 2), cell.Y + ((cell.Height - size) / 2), size, size);
-                        if (this.symbol == MenuCommand.SquareMedium)
+                        if (this.symbol == BrushShape.SquareMedium)
                         {
                             e.Graphics.FillRectangle(selectedBrush, cell);
                         }
@@ -314,7 +314,7 @@ public class PaletteControl : Control
                         size = 3;
                         cell = this.CellBounds(3, 4, 2, 1);
                         cell = new Rectangle(cell.X + ((cell.Width - size) / 2), cell.Y + ((cell.Height - size) / 2), size, size);
-                        if (this.symbol == MenuCommand.SquareSmall)
+                        if (this.symbol == BrushShape.SquareSmall)
                         {
                             e.Graphics.FillRectangle(selectedBrush, cell);
                         }
@@ -329,7 +329,7 @@ public class PaletteControl : Control
                                 size = 7;
                                 cell = this.CellBounds(3, 4, 0, 2);
                                 cell = new Rectangle(cell.X + ((cell.Width - size) / 2), cell.Y + ((cell.Height - size) / 2), size, size);
-                                if (this.symbol == MenuCommand.SlashLarge)
+                                if (this.symbol == BrushShape.SlashLarge)
                                 {
                                     // A line from the top-right corner to the bottom-left corner
                                     // of the size box.
@@ -342,7 +342,7 @@ public class PaletteControl : Control
                                 size = 5;
                                 cell = this.CellBounds(3, 4, 1, 2);
                                 cell = new Rectangle(cell.X + ((cell.Width - size) / 2), cell.Y + ((cell.Height - size) / 2), size, size);
-                                if (this.symbol == MenuCommand.SlashMedium)
+                                if (this.symbol == BrushShape.SlashMedium)
                                 {
                                     e.Graphics.DrawLine(selectedPen, cell.X + cell.Width, cell.Y, cell.X, cell.Y + cell.Height);
                                 }
@@ -353,7 +353,7 @@ public class PaletteControl : Control
                                 size = 3;
                                 cell = this.CellBounds(3, 4, 2, 2);
                                 cell = new Rectangle(cell.X + ((cell.Width - size) / 2), cell.Y + ((cell.Height - size) / 2), size, size);
-                                if (this.symbol == MenuCommand.SlashSmall)
+                                if (this.symbol == BrushShape.SlashSmall)
                                 {
                                     e.Graphics.DrawLine(selectedPen, cell.X + cell.Width, cell.Y, cell.X, cell.Y + cell.Height);
                                 }
@@ -364,7 +364,7 @@ public class PaletteControl : Control
                                 size = 7;
                                 cell = this.CellBounds(3, 4, 0, 3);
                                 cell = new Rectangle(cell.X + ((cell.Width - size) / 2), cell.Y + ((cell.Height - size) / 2), size, size);
-                                if (this.symbol == MenuCommand.BackslashLarge)
+                                if (this.symbol == BrushShape.BackslashLarge)
                                 {
                                     // The last row runs the opposite way, from top-left to
                                     // bottom-right.
@@ -377,7 +377,7 @@ public class PaletteControl : Control
                                 size = 5;
                                 cell = this.CellBounds(3, 4, 1, 3);
                                 cell = new Rectangle(cell.X + ((cell.Width - size) / 2), cell.Y + ((cell.Height - size) / 2), size, size);
-                                if (this.symbol == MenuCommand.BackslashMedium)
+                                if (this.symbol == BrushShape.BackslashMedium)
                                 {
                                     e.Graphics.DrawLine(selectedPen, cell.X, cell.Y, cell.X + cell.Width, cell.Y + cell.Height);
                                 }
@@ -388,7 +388,7 @@ public class PaletteControl : Control
                                 size = 3;
                                 cell = this.CellBounds(3, 4, 2, 3);
                                 cell = new Rectangle(cell.X + ((cell.Width - size) / 2), cell.Y + ((cell.Height - size) / 2), size, size);
-                                if (this.symbol == MenuCommand.BackslashSmall)
+                                if (this.symbol == BrushShape.BackslashSmall)
                                 {
                                     e.Graphics.DrawLine(selectedPen, cell.X, cell.Y, cell.X + cell.Width, cell.Y + cell.Height);
                                 }
@@ -409,7 +409,7 @@ public class PaletteControl : Control
                     {
                         switch (this.dotSize)
                         {
-                            case Alignment.Small:
+                            case EraserSize.Small:
                                 cell = this.CellBounds(1, 4, 0, 0);
                                 // Only the top is inset, and the full cell height minus one inset
                                 // is kept. The highlight therefore reaches the next cell's top
@@ -417,17 +417,17 @@ public class PaletteControl : Control
                                 e.Graphics.FillRectangle(activeBrush, new Rectangle(cell.X + this.inset, cell.Y + this.inset, cell.Width - (this.inset * 2), cell.Height - this.inset));
                                 break;
 
-                            case Alignment.Medium:
+                            case EraserSize.Medium:
                                 cell = this.CellBounds(1, 4, 0, 1);
                                 e.Graphics.FillRectangle(activeBrush, new Rectangle(cell.X + this.inset, cell.Y + this.inset, cell.Width - (this.inset * 2), cell.Height - this.inset));
                                 break;
 
-                            case Alignment.Large:
+                            case EraserSize.Large:
                                 cell = this.CellBounds(1, 4, 0, 2);
                                 e.Graphics.FillRectangle(activeBrush, new Rectangle(cell.X + this.inset, cell.Y + this.inset, cell.Width - (this.inset * 2), cell.Height - this.inset));
                                 break;
 
-                            case Alignment.ExtraLarge:
+                            case EraserSize.ExtraLarge:
                                 cell = this.CellBounds(1, 4, 0, 3);
                                 e.Graphics.FillRectangle(activeBrush, new Rectangle(cell.X + this.inset, cell.Y + this.inset, cell.Width - (this.inset * 2), cell.Height - this.inset));
                                 break;
@@ -448,7 +448,7 @@ public class PaletteControl : Control
                             size = 4;
                             cell = this.CellBounds(1, 4, 0, 0);
                             cell = new Rectangle(cell.X + ((cell.Width - size) / 2), cell.Y + ((cell.Height - size) / 2) + 1, size, size);
-                            if (this.dotSize == Alignment.Small)
+                            if (this.dotSize == EraserSize.Small)
                             {
                                 e.Graphics.FillRectangle(selectedBrush, cell);
                             }
@@ -459,7 +459,7 @@ public class PaletteControl : Control
                             size = 6;
                             cell = this.CellBounds(1, 4, 0, 1);
                             cell = new Rectangle(cell.X + ((cell.Width - size) / 2), cell.Y + ((cell.Height - size) / 2) + 1, size, size);
-                            if (this.dotSize == Alignment.Medium)
+                            if (this.dotSize == EraserSize.Medium)
                             {
                                 e.Graphics.FillRectangle(selectedBrush, cell);
                             }
@@ -470,7 +470,7 @@ public class PaletteControl : Control
                             size = 8;
                             cell = this.CellBounds(1, 4, 0, 2);
                             cell = new Rectangle(cell.X + ((cell.Width - size) / 2), cell.Y + ((cell.Height - size) / 2) + 1, size, size);
-                            if (this.dotSize == Alignment.Large)
+                            if (this.dotSize == EraserSize.Large)
                             {
                                 e.Graphics.FillRectangle(selectedBrush, cell);
                             }
@@ -481,7 +481,7 @@ public class PaletteControl : Control
                             size = 10;
                             cell = this.CellBounds(1, 4, 0, 3);
                             cell = new Rectangle(cell.X + ((cell.Width - size) / 2), cell.Y + ((cell.Height - size) / 2) + 1, size, size);
-                            if (this.dotSize == Alignment.ExtraLarge)
+                            if (this.dotSize == EraserSize.ExtraLarge)
                             {
                                 e.Graphics.FillRectangle(selectedBrush, cell);
                             }
@@ -507,15 +507,15 @@ public class PaletteControl : Control
                     {
                         switch (this.dotPattern)
                         {
-                            case ScrollMode.Small:
+                            case SprayDensityLevel.Small:
                                 e.Graphics.FillRectangle(activeBrush, new Rectangle(leftArea.X + this.inset, leftArea.Y + this.inset, leftArea.Width - (this.inset * 2), leftArea.Height - this.inset));
                                 break;
 
-                            case ScrollMode.Medium:
+                            case SprayDensityLevel.Medium:
                                 e.Graphics.FillRectangle(activeBrush, new Rectangle(rightArea.X + this.inset, rightArea.Y + this.inset, rightArea.Width - (this.inset * 2), rightArea.Height - this.inset));
                                 break;
 
-                            case ScrollMode.Large:
+                            case SprayDensityLevel.Large:
                                 e.Graphics.FillRectangle(activeBrush, new Rectangle(bottomArea.X + this.inset, bottomArea.Y + this.inset, bottomArea.Width - (this.inset * 2), bottomArea.Height - this.inset));
                                 break;
                         }
@@ -530,7 +530,7 @@ public class PaletteControl : Control
                             size = 9;
                             foreach (Point point in PaintCanvas.RandomPointsInCircle((leftArea.X + (leftArea.Width / 2)), leftArea.Y + (leftArea.Height / 2), size, this.random))
                             {
-                                if (this.dotPattern == ScrollMode.Small)
+                                if (this.dotPattern == SprayDensityLevel.Small)
                                 {
                                     e.Graphics.FillRectangle(selectedBrush, point.X, point.Y, 1, 1);
                                 }
@@ -543,7 +543,7 @@ public class PaletteControl : Control
                             size = 0x11;
                             foreach (Point point2 in PaintCanvas.RandomPointsInCircle((rightArea.X + (rightArea.Width / 2)), rightArea.Y + (rightArea.Height / 2), size, this.random))
                             {
-                                if (this.dotPattern == ScrollMode.Medium)
+                                if (this.dotPattern == SprayDensityLevel.Medium)
                                 {
                                     e.Graphics.FillRectangle(selectedBrush, point2.X, point2.Y, 1, 1);
                                 }
@@ -556,7 +556,7 @@ public class PaletteControl : Control
                             size = 0x19;
                             foreach (Point point3 in PaintCanvas.RandomPointsInCircle((bottomArea.X + (bottomArea.Width / 2)), bottomArea.Y + (bottomArea.Height / 2), size, this.random))
                             {
-                                if (this.dotPattern == ScrollMode.Large)
+                                if (this.dotPattern == SprayDensityLevel.Large)
                                 {
                                     e.Graphics.FillRectangle(selectedBrush, point3.X, point3.Y, 1, 1);
                                 }
@@ -578,27 +578,27 @@ public class PaletteControl : Control
                     // draws no highlight.
                     switch (this.lineThickness)
                     {
-                        case FileFormat.Width1:
+                        case LineThickness.Width1:
                             cell = this.CellBounds(1, 5, 0, 0);
                             e.Graphics.FillRectangle(selectionBrush, new Rectangle(cell.X + this.inset, cell.Y + this.inset, cell.Width - (this.inset * 2), cell.Height - this.inset));
                             break;
 
-                        case FileFormat.Width2:
+                        case LineThickness.Width2:
                             cell = this.CellBounds(1, 5, 0, 1);
                             e.Graphics.FillRectangle(selectionBrush, new Rectangle(cell.X + this.inset, cell.Y + this.inset, cell.Width - (this.inset * 2), cell.Height - this.inset));
                             break;
 
-                        case FileFormat.Width3:
+                        case LineThickness.Width3:
                             cell = this.CellBounds(1, 5, 0, 2);
                             e.Graphics.FillRectangle(selectionBrush, new Rectangle(cell.X + this.inset, cell.Y + this.inset, cell.Width - (this.inset * 2), cell.Height - this.inset));
                             break;
 
-                        case FileFormat.Width4:
+                        case LineThickness.Width4:
                             cell = this.CellBounds(1, 5, 0, 3);
                             e.Graphics.FillRectangle(selectionBrush, new Rectangle(cell.X + this.inset, cell.Y + this.inset, cell.Width - (this.inset * 2), cell.Height - this.inset));
                             break;
 
-                        case FileFormat.Width5:
+                        case LineThickness.Width5:
                             cell = this.CellBounds(1, 5, 0, 4);
                             e.Graphics.FillRectangle(selectionBrush, new Rectangle(cell.X + this.inset, cell.Y + this.inset, cell.Width - (this.inset * 2), cell.Height - this.inset));
                             break;
@@ -618,7 +618,7 @@ public class PaletteControl : Control
                         size = 1;
                         cell = this.CellBounds(1, 5, 0, 0);
                         cell = new Rectangle(cell.X + (this.inset * 3), cell.Y + ((cell.Height - size) / 2) + 1, cell.Width - (this.inset * 6), size);
-                        if (this.lineThickness == FileFormat.Width1)
+                        if (this.lineThickness == LineThickness.Width1)
                         {
                             e.Graphics.FillRectangle(selectedBrush, cell);
                         }
@@ -629,7 +629,7 @@ public class PaletteControl : Control
                         size = 2;
                         cell = this.CellBounds(1, 5, 0, 1);
                         cell = new Rectangle(cell.X + (this.inset * 3), cell.Y + ((cell.Height - size) / 2) + 1, cell.Width - (this.inset * 6), size);
-                        if (this.lineThickness == FileFormat.Width2)
+                        if (this.lineThickness == LineThickness.Width2)
                         {
                             e.Graphics.FillRectangle(selectedBrush, cell);
                         }
@@ -640,7 +640,7 @@ public class PaletteControl : Control
                         size = 3;
                         cell = this.CellBounds(1, 5, 0, 2);
                         cell = new Rectangle(cell.X + (this.inset * 3), cell.Y + ((cell.Height - size) / 2) + 1, cell.Width - (this.inset * 6), size);
-                        if (this.lineThickness == FileFormat.Width3)
+                        if (this.lineThickness == LineThickness.Width3)
                         {
                             e.Graphics.FillRectangle(selectedBrush, cell);
                         }
@@ -651,7 +651,7 @@ public class PaletteControl : Control
                         size = 4;
                         cell = this.CellBounds(1, 5, 0, 3);
                         cell = new Rectangle(cell.X + (this.inset * 3), cell.Y + ((cell.Height - size) / 2) + 1, cell.Width - (this.inset * 6), size);
-                        if (this.lineThickness == FileFormat.Width4)
+                        if (this.lineThickness == LineThickness.Width4)
                         {
                             e.Graphics.FillRectangle(selectedBrush, cell);
                         }
@@ -662,7 +662,7 @@ public class PaletteControl : Control
                         size = 5;
                         cell = this.CellBounds(1, 5, 0, 4);
                         cell = new Rectangle(cell.X + (this.inset * 3), cell.Y + ((cell.Height - size) / 2) + 1, cell.Width - (this.inset * 6), size);
-                        if (this.lineThickness == FileFormat.Width5)
+                        if (this.lineThickness == LineThickness.Width5)
                         {
                             e.Graphics.FillRectangle(selectedBrush, cell);
                         }
@@ -684,19 +684,19 @@ public class PaletteControl : Control
                     {
                         switch (this.frameStyle)
                         {
-                            case LogLevel.Outline:
+                            case FillStyle.Outline:
                                 cell = this.CellBounds(1, 3, 0, 0);
                                 // Unlike the list tools, this highlight is inset on all four
                                 // sides.
                                 e.Graphics.FillRectangle(activeBrush, new Rectangle(cell.X + this.inset, cell.Y + this.inset, cell.Width - (this.inset * 2), cell.Height - (this.inset * 2)));
                                 break;
 
-                            case LogLevel.FilledWithOutline:
+                            case FillStyle.FilledWithOutline:
                                 cell = this.CellBounds(1, 3, 0, 1);
                                 e.Graphics.FillRectangle(activeBrush, new Rectangle(cell.X + this.inset, cell.Y + this.inset, cell.Width - (this.inset * 2), cell.Height - (this.inset * 2)));
                                 break;
 
-                            case LogLevel.Filled:
+                            case FillStyle.Filled:
                                 cell = this.CellBounds(1, 3, 0, 2);
                                 e.Graphics.FillRectangle(activeBrush, new Rectangle(cell.X + this.inset, cell.Y + this.inset, cell.Width - (this.inset * 2), cell.Height - (this.inset * 2)));
                                 break;
@@ -709,7 +709,7 @@ public class PaletteControl : Control
                         // smaller, the size is zero or negative and the box will not render.
                         cell = this.CellBounds(1, 3, 0, 0);
                         cell = new Rectangle(cell.X + (this.inset * 3), cell.Y + (this.inset * 3), cell.Width - (this.inset * 6), cell.Height - (this.inset * 6));
-                        if (this.frameStyle == LogLevel.Outline)
+                        if (this.frameStyle == FillStyle.Outline)
                         {
                             using (Pen selectedPen = new Pen(this.selectedItemColor))
                             {
@@ -725,7 +725,7 @@ public class PaletteControl : Control
                         // The fill is drawn first and the outline after it, so the outline stays
                         // on top.
                         e.Graphics.FillRectangle(fillBrush, cell);
-                        if (this.frameStyle == LogLevel.FilledWithOutline)
+                        if (this.frameStyle == FillStyle.FilledWithOutline)
                         {
                             using (Pen selectedPen = new Pen(this.selectedItemColor))
                             {
@@ -752,22 +752,22 @@ public class PaletteControl : Control
                 {
                     switch (this.zoom)
                     {
-                        case BorderStyle.Zoom100:
+                        case ZoomLevel.Zoom100:
                             cell = this.CellBounds(1, 4, 0, 0);
                             e.Graphics.FillRectangle(selectionBrush, new Rectangle(cell.X + this.inset, cell.Y + this.inset, cell.Width - (this.inset * 2), cell.Height - this.inset));
                             break;
 
-                        case BorderStyle.Zoom200:
+                        case ZoomLevel.Zoom200:
                             cell = this.CellBounds(1, 4, 0, 1);
                             e.Graphics.FillRectangle(selectionBrush, new Rectangle(cell.X + this.inset, cell.Y + this.inset, cell.Width - (this.inset * 2), cell.Height - this.inset));
                             break;
 
-                        case BorderStyle.Zoom400:
+                        case ZoomLevel.Zoom400:
                             cell = this.CellBounds(1, 4, 0, 2);
                             e.Graphics.FillRectangle(selectionBrush, new Rectangle(cell.X + this.inset, cell.Y + this.inset, cell.Width - (this.inset * 2), cell.Height - this.inset));
                             break;
 
-                        case BorderStyle.Zoom800:
+                        case ZoomLevel.Zoom800:
                             cell = this.CellBounds(1, 4, 0, 3);
                             e.Graphics.FillRectangle(selectionBrush, new Rectangle(cell.X + this.inset, cell.Y + this.inset, cell.Width - (this.inset * 2), cell.Height - this.inset));
                             break;
@@ -792,7 +792,7 @@ public class PaletteControl : Control
                         // = 14 for the label x, and 56 * 3 / 4 = 42 for the square x.
                         Rectangle labelBounds = new Rectangle(cell.X + ((cell.Width - size) / 4), (cell.Y + ((cell.Height - textOffset) / 2)) + 1, (cell.Width - size) / 2, textOffset);
                         cell = new Rectangle(cell.X + (((cell.Width - size) * 3) / 4), cell.Y + ((cell.Height - size) / 2) + 1, size, size);
-                        if (this.zoom == BorderStyle.Zoom100)
+                        if (this.zoom == ZoomLevel.Zoom100)
                         {
                             e.Graphics.FillRectangle(selectedBrush, cell);
                             e.Graphics.DrawString("1x", this.Font, selectedBrush, labelBounds);
@@ -806,7 +806,7 @@ public class PaletteControl : Control
                         cell = this.CellBounds(1, 4, 0, 1);
                         labelBounds = new Rectangle(cell.X + ((cell.Width - size) / 4), (cell.Y + ((cell.Height - textOffset) / 2)) + 1, (cell.Width - size) / 2, textOffset);
                         cell = new Rectangle(cell.X + (((cell.Width - size) * 3) / 4), cell.Y + ((cell.Height - size) / 2) + 1, size, size);
-                        if (this.zoom == BorderStyle.Zoom200)
+                        if (this.zoom == ZoomLevel.Zoom200)
                         {
                             e.Graphics.FillRectangle(selectedBrush, cell);
                             e.Graphics.DrawString("2x", this.Font, selectedBrush, labelBounds);
@@ -820,7 +820,7 @@ public class PaletteControl : Control
                         cell = this.CellBounds(1, 4, 0, 2);
                         labelBounds = new Rectangle(cell.X + ((cell.Width - size) / 4), (cell.Y + ((cell.Height - textOffset) / 2)) + 1, (cell.Width - size) / 2, textOffset);
                         cell = new Rectangle(cell.X + (((cell.Width - size) * 3) / 4), cell.Y + ((cell.Height - size) / 2) + 1, size, size);
-                        if (this.zoom == BorderStyle.Zoom400)
+                        if (this.zoom == ZoomLevel.Zoom400)
                         {
                             e.Graphics.FillRectangle(selectedBrush, cell);
                             e.Graphics.DrawString("4x", this.Font, selectedBrush, labelBounds);
@@ -834,7 +834,7 @@ public class PaletteControl : Control
                         cell = this.CellBounds(1, 4, 0, 3);
                         labelBounds = new Rectangle(cell.X + ((cell.Width - size) / 4), (cell.Y + ((cell.Height - textOffset) / 2)) + 1, (cell.Width - size) / 2, textOffset);
                         cell = new Rectangle(cell.X + (((cell.Width - size) * 3) / 4), cell.Y + ((cell.Height - size) / 2) + 1, size, size);
-                        if (this.zoom == BorderStyle.Zoom800)
+                        if (this.zoom == ZoomLevel.Zoom800)
                         {
                             e.Graphics.FillRectangle(selectedBrush, cell);
                             e.Graphics.DrawString("8x", this.Font, selectedBrush, labelBounds);
@@ -855,14 +855,14 @@ public class PaletteControl : Control
                 {
                     switch (this.layout)
                     {
-                        case ViewMode.Opaque:
-                            // Two rows for the text background: row 0 is ViewMode.Opaque and row 1
-                            // is ViewMode.Transparent.
+                        case TextBackground.Opaque:
+                            // Two rows for the text background: row 0 is TextBackground.Opaque and row 1
+                            // is TextBackground.Transparent.
                             cell = this.CellBounds(1, 2, 0, 0);
                             e.Graphics.FillRectangle(activeBrush, new Rectangle(cell.X + this.inset, cell.Y + this.inset, cell.Width - (this.inset * 2), cell.Height - this.inset));
                             break;
 
-                        case ViewMode.Transparent:
+                        case TextBackground.Transparent:
                             cell = this.CellBounds(1, 2, 0, 1);
                             e.Graphics.FillRectangle(activeBrush, new Rectangle(cell.X + this.inset, cell.Y + this.inset, cell.Width - (this.inset * 2), cell.Height - this.inset));
                             break;
@@ -943,15 +943,15 @@ public class PaletteControl : Control
                         switch (column)
                         {
                             case 0:
-                                this.symbol = MenuCommand.RoundLarge;
+                                this.symbol = BrushShape.RoundLarge;
                                 break;
 
                             case 1:
-                                this.symbol = MenuCommand.RoundMedium;
+                                this.symbol = BrushShape.RoundMedium;
                                 break;
 
                             case 2:
-                                this.symbol = MenuCommand.RoundSmall;
+                                this.symbol = BrushShape.RoundSmall;
                                 break;
                         }
                         break;
@@ -960,15 +960,15 @@ public class PaletteControl : Control
                         switch (column)
                         {
                             case 0:
-                                this.symbol = MenuCommand.SquareLarge;
+                                this.symbol = BrushShape.SquareLarge;
                                 break;
 
                             case 1:
-                                this.symbol = MenuCommand.SquareMedium;
+                                this.symbol = BrushShape.SquareMedium;
                                 break;
 
                             case 2:
-                                this.symbol = MenuCommand.SquareSmall;
+                                this.symbol = BrushShape.SquareSmall;
                                 break;
                         }
                         break;
@@ -977,15 +977,15 @@ public class PaletteControl : Control
                         switch (column)
                         {
                             case 0:
-                                this.symbol = MenuCommand.SlashLarge;
+                                this.symbol = BrushShape.SlashLarge;
                                 break;
 
                             case 1:
-                                this.symbol = MenuCommand.SlashMedium;
+                                this.symbol = BrushShape.SlashMedium;
                                 break;
 
                             case 2:
-                                this.symbol = MenuCommand.SlashSmall;
+                                this.symbol = BrushShape.SlashSmall;
                                 break;
                         }
                         break;
@@ -994,15 +994,15 @@ public class PaletteControl : Control
                         switch (column)
                         {
                             case 0:
-                                this.symbol = MenuCommand.BackslashLarge;
+                                this.symbol = BrushShape.BackslashLarge;
                                 break;
 
                             case 1:
-                                this.symbol = MenuCommand.BackslashMedium;
+                                this.symbol = BrushShape.BackslashMedium;
                                 break;
 
                             case 2:
-                                this.symbol = MenuCommand.BackslashSmall;
+                                this.symbol = BrushShape.BackslashSmall;
                                 break;
                         }
                         break;
@@ -1016,19 +1016,19 @@ public class PaletteControl : Control
                 switch (row)
                 {
                     case 0:
-                        this.dotSize = Alignment.Small;
+                        this.dotSize = EraserSize.Small;
                         break;
 
                     case 1:
-                        this.dotSize = Alignment.Medium;
+                        this.dotSize = EraserSize.Medium;
                         break;
 
                     case 2:
-                        this.dotSize = Alignment.Large;
+                        this.dotSize = EraserSize.Large;
                         break;
 
                     case 3:
-                        this.dotSize = Alignment.ExtraLarge;
+                        this.dotSize = EraserSize.ExtraLarge;
                         break;
                 }
                 break;
@@ -1043,15 +1043,15 @@ public class PaletteControl : Control
                 // full-width cell.
                 if (row == 1)
                 {
-                    this.dotPattern = ScrollMode.Large;
+                    this.dotPattern = SprayDensityLevel.Large;
                 }
                 else if (column == 0)
                 {
-                    this.dotPattern = ScrollMode.Small;
+                    this.dotPattern = SprayDensityLevel.Small;
                 }
                 else
                 {
-                    this.dotPattern = ScrollMode.Medium;
+                    this.dotPattern = SprayDensityLevel.Medium;
                 }
                 break;
             }
@@ -1062,23 +1062,23 @@ public class PaletteControl : Control
                 switch (row)
                 {
                     case 0:
-                        this.lineThickness = FileFormat.Width1;
+                        this.lineThickness = LineThickness.Width1;
                         break;
 
                     case 1:
-                        this.lineThickness = FileFormat.Width2;
+                        this.lineThickness = LineThickness.Width2;
                         break;
 
                     case 2:
-                        this.lineThickness = FileFormat.Width3;
+                        this.lineThickness = LineThickness.Width3;
                         break;
 
                     case 3:
-                        this.lineThickness = FileFormat.Width4;
+                        this.lineThickness = LineThickness.Width4;
                         break;
 
                     case 4:
-                        this.lineThickness = FileFormat.Width5;
+                        this.lineThickness = LineThickness.Width5;
                         break;
                 }
                 break;
@@ -1091,15 +1091,15 @@ public class PaletteControl : Control
                 switch (row)
                 {
                     case 0:
-                        this.frameStyle = LogLevel.Outline;
+                        this.frameStyle = FillStyle.Outline;
                         break;
 
                     case 1:
-                        this.frameStyle = LogLevel.FilledWithOutline;
+                        this.frameStyle = FillStyle.FilledWithOutline;
                         break;
 
                     case 2:
-                        this.frameStyle = LogLevel.Filled;
+                        this.frameStyle = FillStyle.Filled;
                         break;
                 }
                 break;
@@ -1111,19 +1111,19 @@ public class PaletteControl : Control
                 switch (row)
                 {
                     case 0:
-                        this.zoom = BorderStyle.Zoom100;
+                        this.zoom = ZoomLevel.Zoom100;
                         break;
 
                     case 1:
-                        this.zoom = BorderStyle.Zoom200;
+                        this.zoom = ZoomLevel.Zoom200;
                         break;
 
                     case 2:
-                        this.zoom = BorderStyle.Zoom400;
+                        this.zoom = ZoomLevel.Zoom400;
                         break;
 
                     case 3:
-                        this.zoom = BorderStyle.Zoom800;
+                        this.zoom = ZoomLevel.Zoom800;
                         break;
                 }
                 break;
@@ -1135,11 +1135,11 @@ public class PaletteControl : Control
                 switch (row)
                 {
                     case 0:
-                        this.layout = ViewMode.Opaque;
+                        this.layout = TextBackground.Opaque;
                         break;
 
                     case 1:
-                        this.layout = ViewMode.Transparent;
+                        this.layout = TextBackground.Transparent;
                         break;
                 }
                 break;
@@ -1189,12 +1189,12 @@ public class PaletteControl : Control
     internal void ResetDefaults()
     {
         this.mode = Tool.Pen;
-        this.frameStyle = LogLevel.Outline;
-        this.symbol = MenuCommand.RoundMedium;
-        this.dotSize = Alignment.Large;
-        this.dotPattern = ScrollMode.Small;
-        this.lineThickness = FileFormat.Width1;
-        this.zoom = BorderStyle.Zoom100;
-        this.layout = ViewMode.Opaque;
+        this.frameStyle = FillStyle.Outline;
+        this.symbol = BrushShape.RoundMedium;
+        this.dotSize = EraserSize.Large;
+        this.dotPattern = SprayDensityLevel.Small;
+        this.lineThickness = LineThickness.Width1;
+        this.zoom = ZoomLevel.Zoom100;
+        this.layout = TextBackground.Opaque;
     }
 }

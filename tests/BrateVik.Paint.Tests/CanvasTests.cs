@@ -37,12 +37,12 @@ public class CanvasTests
         {
             PaintCanvas canvas = NewPicture(form);
             Pick(form, Tool.Brush, 0, 4, 0, 3);
-            Assert.Equal(MenuCommand.RoundLarge, canvas.Shape());
+            Assert.Equal(BrushShape.RoundLarge, canvas.Shape());
             Drag(canvas, P(40, 40), P(60, 40));
             AssertPixel(Black, canvas, 50, 43);
             AssertPixel(White, canvas, 50, 45);
             Pick(form, Tool.Brush, 3, 4, 2, 3);
-            Assert.Equal(MenuCommand.BackslashSmall, canvas.Shape());
+            Assert.Equal(BrushShape.BackslashSmall, canvas.Shape());
             Drag(canvas, P(40, 80), P(60, 80));
             AssertPixel(Black, canvas, 50, 81);
             AssertPixel(White, canvas, 50, 84);
@@ -264,12 +264,12 @@ public class CanvasTests
         {
             PaintCanvas canvas = NewPicture(form);
             Pick(form, Tool.Zoom, 3, 4);
-            Assert.Equal(global::BorderStyle.Zoom800, canvas.Zoom());
+            Assert.Equal(ZoomLevel.Zoom800, canvas.Zoom());
             HScrollBar bar = Get<HScrollBar>(canvas, "horizontalScrollBar");
             Assert.True(bar.Visible);
             bar.Value = 80;
             Pick(form, Tool.Pen);
-            Assert.Equal(global::BorderStyle.Zoom800, canvas.Zoom());
+            Assert.Equal(ZoomLevel.Zoom800, canvas.Zoom());
             Drag(canvas, P(0, 16), P(80, 16));
             AssertPixel(Black, canvas, 10, 2);
             AssertPixel(Black, canvas, 19, 2);

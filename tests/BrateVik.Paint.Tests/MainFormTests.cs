@@ -118,10 +118,10 @@ public class MainFormTests
         {
             Pick(form, Tool.Eraser, 3, 4);
             Assert.Equal(Tool.Eraser, Canvas(form).CurrentTool());
-            Assert.Equal(Alignment.ExtraLarge, Canvas(form).BrushSize());
+            Assert.Equal(EraserSize.ExtraLarge, Canvas(form).BrushSize());
             Pick(form, Tool.Ellipse, 2, 3);
             Assert.Equal(Tool.Ellipse, Canvas(form).CurrentTool());
-            Assert.Equal(LogLevel.Filled, Canvas(form).Fill());
+            Assert.Equal(FillStyle.Filled, Canvas(form).Fill());
         }
     }
 
@@ -131,7 +131,7 @@ public class MainFormTests
         PaletteControl options = new PaletteControl();
         options.Size = new Size(42, 64);
         options.SetMode(Tool.Brush);
-        MenuCommand[] shapes = (MenuCommand[]) Enum.GetValues(typeof(MenuCommand));
+        BrushShape[] shapes = (BrushShape[]) Enum.GetValues(typeof(BrushShape));
         for (int index = 0; index < 12; index++)
         {
             Press(options, (index % 3 * 14) + 1, (index / 3 * 16) + 1);
@@ -139,13 +139,13 @@ public class MainFormTests
         }
         options.SetMode(Tool.Spray);
         Press(options, 1, 1);
-        Assert.Equal(ScrollMode.Small, options.GetDotPattern());
+        Assert.Equal(SprayDensityLevel.Small, options.GetDotPattern());
         Press(options, 40, 1);
-        Assert.Equal(ScrollMode.Medium, options.GetDotPattern());
+        Assert.Equal(SprayDensityLevel.Medium, options.GetDotPattern());
         Press(options, 40, 40);
-        Assert.Equal(ScrollMode.Large, options.GetDotPattern());
+        Assert.Equal(SprayDensityLevel.Large, options.GetDotPattern());
         Press(options, 1, 40);
-        Assert.Equal(ScrollMode.Large, options.GetDotPattern());
+        Assert.Equal(SprayDensityLevel.Large, options.GetDotPattern());
     }
 
     [Fact]

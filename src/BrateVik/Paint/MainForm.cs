@@ -251,18 +251,18 @@ namespace BrateVik.Paint
             // m_paintControl
             // 
             this.m_paintControl.SecondaryColor(System.Drawing.Color.White);
-            this.m_paintControl.Shape(MenuCommand.RoundMedium);
-            this.m_paintControl.BrushSize(Alignment.Small);
+            this.m_paintControl.Shape(BrushShape.RoundMedium);
+            this.m_paintControl.BrushSize(EraserSize.Small);
             this.m_paintControl.PrimaryColor(System.Drawing.Color.Black);
-            this.m_paintControl.LineWidth(FileFormat.Width1);
+            this.m_paintControl.LineWidth(LineThickness.Width1);
             this.m_paintControl.Location = new System.Drawing.Point(53, 0);
             this.m_paintControl.CurrentTool(Tool.Pen);
             this.m_paintControl.IsLocked(false);
-            this.m_paintControl.Fill(LogLevel.Outline);
+            this.m_paintControl.Fill(FillStyle.Outline);
             this.m_paintControl.Size = new System.Drawing.Size(187, 233);
-            this.m_paintControl.SprayDensity(ScrollMode.Small);
-            this.m_paintControl.Background(ViewMode.Opaque);
-            this.m_paintControl.Zoom(global::BorderStyle.Zoom100);
+            this.m_paintControl.SprayDensity(SprayDensityLevel.Small);
+            this.m_paintControl.Background(TextBackground.Opaque);
+            this.m_paintControl.Zoom(ZoomLevel.Zoom100);
             this.m_paintControl.AddChanged(new System.EventHandler(this.OnPaintChanged));
             // 
             // m_colorPanel
@@ -322,10 +322,10 @@ namespace BrateVik.Paint
 
         private void m_leftToolBar_OnSelectDisplayPen(object sender, System.EventArgs e)
         {
-            // The text tool always uses the small setting, which is forced here before the options
+            // The text tool always uses 1x zoom, which is forced here before the options
             // are copied to the canvas.
             if (m_leftToolBar.CurrentTool == Tool.Text)
-                m_leftToolBar.OptionsPanel.SetZoom(global::BorderStyle.Zoom100);
+                m_leftToolBar.OptionsPanel.SetZoom(ZoomLevel.Zoom100);
             
             m_paintControl.CurrentTool(m_leftToolBar.CurrentTool);
             m_paintControl.Zoom(m_leftToolBar.OptionsPanel.GetZoom());

@@ -1,7 +1,7 @@
 /// <summary>
 /// Eraser sizes
 /// </summary>
-public enum Alignment
+public enum EraserSize
 {
     /// <summary>4 pixels</summary>
     Small = 0,
@@ -15,7 +15,7 @@ public enum Alignment
 /// <summary>
 /// Selection states
 /// </summary>
-public enum Orientation
+public enum SelectionState
 {
     /// <summary>No selection</summary>
     None = 0,
@@ -27,7 +27,7 @@ public enum Orientation
 /// <summary>
 /// Line widths
 /// </summary>
-public enum FileFormat
+public enum LineThickness
 {
     /// <summary>1 pixel</summary>
     Width1 = 0,
@@ -43,7 +43,7 @@ public enum FileFormat
 /// <summary>
 /// Zoom levels
 /// </summary>
-public enum BorderStyle
+public enum ZoomLevel
 {
     /// <summary>1x</summary>
     Zoom100 = 0,
@@ -57,7 +57,7 @@ public enum BorderStyle
 /// <summary>
 /// Spray densities
 /// </summary>
-public enum ScrollMode
+public enum SprayDensityLevel
 {
     /// <summary>9 dots</summary>
     Small = 0,
@@ -69,7 +69,7 @@ public enum ScrollMode
 /// <summary>
 /// Fill styles of rectangle and ellipse
 /// </summary>
-public enum LogLevel
+public enum FillStyle
 {
     /// <summary>Outline only</summary>
     Outline = 0,
@@ -113,7 +113,7 @@ public enum Tool
 /// <summary>
 /// Brush shapes
 /// </summary>
-public enum MenuCommand
+public enum BrushShape
 {
     /// <summary>Circle 7</summary>
     RoundLarge = 0,
@@ -143,7 +143,7 @@ public enum MenuCommand
 /// <summary>
 /// Text backgrounds
 /// </summary>
-public enum ViewMode
+public enum TextBackground
 {
     /// <summary>Drawn on the fill colour</summary>
     Opaque = 0,
