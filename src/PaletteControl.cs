@@ -22,17 +22,17 @@ public class PaletteControl : Control
     /// and ignores clicks.
     /// </summary>
     private Tool mode = Tool.Pen;
-    private FillStyle frameStyle = FillStyle.Outline;
-    private BrushShape symbol = BrushShape.RoundMedium;
+    private FillStyle fillStyle = FillStyle.Outline;
+    private BrushShape brushShape = BrushShape.RoundMedium;
     /// <summary>
     /// The field starts as Medium but ResetDefaults sets Large, so a new panel and a reset panel
     /// highlight different rows.
     /// </summary>
-    private EraserSize dotSize = EraserSize.Medium;
-    private SprayDensityLevel dotPattern = SprayDensityLevel.Small;
+    private EraserSize eraserSize = EraserSize.Medium;
+    private SprayDensityLevel sprayDensity = SprayDensityLevel.Small;
     private LineThickness lineThickness = LineThickness.Width1;
     private ZoomLevel zoom = ZoomLevel.Zoom100;
-    private TextBackground layout = TextBackground.Opaque;
+    private TextBackground textBackground = TextBackground.Opaque;
     private Color selectionColor = Color.Blue;
     private Color itemColor = Color.Black;
     private Color fillColor = Color.Silver;
@@ -83,58 +83,58 @@ public class PaletteControl : Control
         this.Invalidate();
     }
 
-    public FillStyle GetFrameStyle()
+    public FillStyle GetFillStyle()
     {
-        return this.frameStyle;
+        return this.fillStyle;
     }
 
-    public void SetFrameStyle(FillStyle value)
+    public void SetFillStyle(FillStyle value)
     {
-        this.frameStyle = value;
+        this.fillStyle = value;
         this.Invalidate();
     }
 
-    public BrushShape GetSymbol()
+    public BrushShape GetBrushShape()
     {
-        return this.symbol;
+        return this.brushShape;
     }
 
-    public void SetSymbol(BrushShape value)
+    public void SetBrushShape(BrushShape value)
     {
-        this.symbol = value;
+        this.brushShape = value;
         this.Invalidate();
     }
 
-    public EraserSize GetDotSize()
+    public EraserSize GetEraserSize()
     {
-        return this.dotSize;
+        return this.eraserSize;
     }
 
-    public void SetDotSize(EraserSize value)
+    public void SetEraserSize(EraserSize value)
     {
-        this.dotSize = value;
+        this.eraserSize = value;
         this.Invalidate();
     }
 
-    public TextBackground GetLayout()
+    public TextBackground GetTextBackground()
     {
-        return this.layout;
+        return this.textBackground;
     }
 
-    public void SetLayout(TextBackground value)
+    public void SetTextBackground(TextBackground value)
     {
-        this.layout = value;
+        this.textBackground = value;
         this.Invalidate();
     }
 
-    public SprayDensityLevel GetDotPattern()
+    public SprayDensityLevel GetSprayDensity()
     {
-        return this.dotPattern;
+        return this.sprayDensity;
     }
 
-    public void SetDotPattern(SprayDensityLevel value)
+    public void SetSprayDensity(SprayDensityLevel value)
     {
-        this.dotPattern = value;
+        this.sprayDensity = value;
         this.Invalidate();
     }
 
@@ -187,55 +187,55 @@ public class PaletteControl : Control
                 selectionBrush = new SolidBrush(this.selectionColor);
                 try
                 {
-                    // If symbol matches none of the twelve values, cell stays empty and
+                    // If brushShape matches none of the twelve values, cell stays empty and
                     // FillRectangle gets a negative size (-4 by -4 with inset 2), so no highlight
                     // is drawn.
                     cell = new Rectangle();
-                    if (this.symbol == BrushShape.RoundLarge)
+                    if (this.brushShape == BrushShape.RoundLarge)
                     {
                         cell = this.CellBounds(3, 4, 0, 0);
                     }
-                    else if (this.symbol == BrushShape.RoundMedium)
+                    else if (this.brushShape == BrushShape.RoundMedium)
                     {
                         cell = this.CellBounds(3, 4, 1, 0);
                     }
-                    else if (this.symbol == BrushShape.RoundSmall)
+                    else if (this.brushShape == BrushShape.RoundSmall)
                     {
                         cell = this.CellBounds(3, 4, 2, 0);
                     }
-                    else if (this.symbol == BrushShape.SquareLarge)
+                    else if (this.brushShape == BrushShape.SquareLarge)
                     {
                         cell = this.CellBounds(3, 4, 0, 1);
                     }
-                    else if (this.symbol == BrushShape.SquareMedium)
+                    else if (this.brushShape == BrushShape.SquareMedium)
                     {
                         cell = this.CellBounds(3, 4, 1, 1);
                     }
-                    else if (this.symbol == BrushShape.SquareSmall)
+                    else if (this.brushShape == BrushShape.SquareSmall)
                     {
                         cell = this.CellBounds(3, 4, 2, 1);
                     }
-                    else if (this.symbol == BrushShape.SlashLarge)
+                    else if (this.brushShape == BrushShape.SlashLarge)
                     {
                         cell = this.CellBounds(3, 4, 0, 2);
                     }
-                    else if (this.symbol == BrushShape.SlashMedium)
+                    else if (this.brushShape == BrushShape.SlashMedium)
                     {
                         cell = this.CellBounds(3, 4, 1, 2);
                     }
-                    else if (this.symbol == BrushShape.SlashSmall)
+                    else if (this.brushShape == BrushShape.SlashSmall)
                     {
                         cell = this.CellBounds(3, 4, 2, 2);
                     }
-                    else if (this.symbol == BrushShape.BackslashLarge)
+                    else if (this.brushShape == BrushShape.BackslashLarge)
                     {
                         cell = this.CellBounds(3, 4, 0, 3);
                     }
-                    else if (this.symbol == BrushShape.BackslashMedium)
+                    else if (this.brushShape == BrushShape.BackslashMedium)
                     {
                         cell = this.CellBounds(3, 4, 1, 3);
                     }
-                    else if (this.symbol == BrushShape.BackslashSmall)
+                    else if (this.brushShape == BrushShape.BackslashSmall)
                     {
                         cell = this.CellBounds(3, 4, 2, 3);
                     }
@@ -259,7 +259,7 @@ public class PaletteControl : Control
                         size = 7;
                         cell = this.CellBounds(3, 4, 0, 0);
                         cell = new Rectangle(cell.X + ((cell.Width - size) / 2), cell.Y + ((cell.Height - size) / 2), size, size);
-                        if (this.symbol == BrushShape.RoundLarge)
+                        if (this.brushShape == BrushShape.RoundLarge)
                         {
                             e.Graphics.FillEllipse(selectedBrush, cell);
                         }
@@ -270,7 +270,7 @@ public class PaletteControl : Control
                         size = 5;
                         cell = this.CellBounds(3, 4, 1, 0);
                         cell = new Rectangle(cell.X + ((cell.Width - size) / 2), cell.Y + ((cell.Height - size) / 2), size, size);
-                        if (this.symbol == BrushShape.RoundMedium)
+                        if (this.brushShape == BrushShape.RoundMedium)
                         {
                             e.Graphics.FillEllipse(selectedBrush, cell);
                         }
@@ -281,7 +281,7 @@ public class PaletteControl : Control
                         size = 2;
                         cell = this.CellBounds(3, 4, 2, 0);
                         cell = new Rectangle(cell.X + ((cell.Width - size) / 2), cell.Y + ((cell.Height - size) / 2), size, size);
-                        if (this.symbol == BrushShape.RoundSmall)
+                        if (this.brushShape == BrushShape.RoundSmall)
                         {
                             e.Graphics.FillEllipse(selectedBrush, cell);
                         }
@@ -292,7 +292,7 @@ public class PaletteControl : Control
                         size = 7;
                         cell = this.CellBounds(3, 4, 0, 1);
                         cell = new Rectangle(cell.X + ((cell.Width - size) / 2), cell.Y + ((cell.Height - size) / 2), size, size);
-                        if (this.symbol == BrushShape.SquareLarge)
+                        if (this.brushShape == BrushShape.SquareLarge)
                         {
                             e.Graphics.FillRectangle(selectedBrush, cell);
                         }
@@ -303,7 +303,7 @@ public class PaletteControl : Control
                         size = 5;
                         cell = this.CellBounds(3, 4, 1, 1);
                         cell = new Rectangle(cell.X + ((cell.Width - size) / 2), cell.Y + ((cell.Height - size) / 2), size, size);
-                        if (this.symbol == BrushShape.SquareMedium)
+                        if (this.brushShape == BrushShape.SquareMedium)
                         {
                             e.Graphics.FillRectangle(selectedBrush, cell);
                         }
@@ -314,7 +314,7 @@ public class PaletteControl : Control
                         size = 3;
                         cell = this.CellBounds(3, 4, 2, 1);
                         cell = new Rectangle(cell.X + ((cell.Width - size) / 2), cell.Y + ((cell.Height - size) / 2), size, size);
-                        if (this.symbol == BrushShape.SquareSmall)
+                        if (this.brushShape == BrushShape.SquareSmall)
                         {
                             e.Graphics.FillRectangle(selectedBrush, cell);
                         }
@@ -329,7 +329,7 @@ public class PaletteControl : Control
                                 size = 7;
                                 cell = this.CellBounds(3, 4, 0, 2);
                                 cell = new Rectangle(cell.X + ((cell.Width - size) / 2), cell.Y + ((cell.Height - size) / 2), size, size);
-                                if (this.symbol == BrushShape.SlashLarge)
+                                if (this.brushShape == BrushShape.SlashLarge)
                                 {
                                     // A line from the top-right corner to the bottom-left corner
                                     // of the size box.
@@ -342,7 +342,7 @@ public class PaletteControl : Control
                                 size = 5;
                                 cell = this.CellBounds(3, 4, 1, 2);
                                 cell = new Rectangle(cell.X + ((cell.Width - size) / 2), cell.Y + ((cell.Height - size) / 2), size, size);
-                                if (this.symbol == BrushShape.SlashMedium)
+                                if (this.brushShape == BrushShape.SlashMedium)
                                 {
                                     e.Graphics.DrawLine(selectedPen, cell.X + cell.Width, cell.Y, cell.X, cell.Y + cell.Height);
                                 }
@@ -353,7 +353,7 @@ public class PaletteControl : Control
                                 size = 3;
                                 cell = this.CellBounds(3, 4, 2, 2);
                                 cell = new Rectangle(cell.X + ((cell.Width - size) / 2), cell.Y + ((cell.Height - size) / 2), size, size);
-                                if (this.symbol == BrushShape.SlashSmall)
+                                if (this.brushShape == BrushShape.SlashSmall)
                                 {
                                     e.Graphics.DrawLine(selectedPen, cell.X + cell.Width, cell.Y, cell.X, cell.Y + cell.Height);
                                 }
@@ -364,7 +364,7 @@ public class PaletteControl : Control
                                 size = 7;
                                 cell = this.CellBounds(3, 4, 0, 3);
                                 cell = new Rectangle(cell.X + ((cell.Width - size) / 2), cell.Y + ((cell.Height - size) / 2), size, size);
-                                if (this.symbol == BrushShape.BackslashLarge)
+                                if (this.brushShape == BrushShape.BackslashLarge)
                                 {
                                     // The last row runs the opposite way, from top-left to
                                     // bottom-right.
@@ -377,7 +377,7 @@ public class PaletteControl : Control
                                 size = 5;
                                 cell = this.CellBounds(3, 4, 1, 3);
                                 cell = new Rectangle(cell.X + ((cell.Width - size) / 2), cell.Y + ((cell.Height - size) / 2), size, size);
-                                if (this.symbol == BrushShape.BackslashMedium)
+                                if (this.brushShape == BrushShape.BackslashMedium)
                                 {
                                     e.Graphics.DrawLine(selectedPen, cell.X, cell.Y, cell.X + cell.Width, cell.Y + cell.Height);
                                 }
@@ -388,7 +388,7 @@ public class PaletteControl : Control
                                 size = 3;
                                 cell = this.CellBounds(3, 4, 2, 3);
                                 cell = new Rectangle(cell.X + ((cell.Width - size) / 2), cell.Y + ((cell.Height - size) / 2), size, size);
-                                if (this.symbol == BrushShape.BackslashSmall)
+                                if (this.brushShape == BrushShape.BackslashSmall)
                                 {
                                     e.Graphics.DrawLine(selectedPen, cell.X, cell.Y, cell.X + cell.Width, cell.Y + cell.Height);
                                 }
@@ -407,7 +407,7 @@ public class PaletteControl : Control
                     Brush activeBrush = new SolidBrush(this.selectionColor);
                     try
                     {
-                        switch (this.dotSize)
+                        switch (this.eraserSize)
                         {
                             case EraserSize.Small:
                                 cell = this.CellBounds(1, 4, 0, 0);
@@ -448,7 +448,7 @@ public class PaletteControl : Control
                             size = 4;
                             cell = this.CellBounds(1, 4, 0, 0);
                             cell = new Rectangle(cell.X + ((cell.Width - size) / 2), cell.Y + ((cell.Height - size) / 2) + 1, size, size);
-                            if (this.dotSize == EraserSize.Small)
+                            if (this.eraserSize == EraserSize.Small)
                             {
                                 e.Graphics.FillRectangle(selectedBrush, cell);
                             }
@@ -459,7 +459,7 @@ public class PaletteControl : Control
                             size = 6;
                             cell = this.CellBounds(1, 4, 0, 1);
                             cell = new Rectangle(cell.X + ((cell.Width - size) / 2), cell.Y + ((cell.Height - size) / 2) + 1, size, size);
-                            if (this.dotSize == EraserSize.Medium)
+                            if (this.eraserSize == EraserSize.Medium)
                             {
                                 e.Graphics.FillRectangle(selectedBrush, cell);
                             }
@@ -470,7 +470,7 @@ public class PaletteControl : Control
                             size = 8;
                             cell = this.CellBounds(1, 4, 0, 2);
                             cell = new Rectangle(cell.X + ((cell.Width - size) / 2), cell.Y + ((cell.Height - size) / 2) + 1, size, size);
-                            if (this.dotSize == EraserSize.Large)
+                            if (this.eraserSize == EraserSize.Large)
                             {
                                 e.Graphics.FillRectangle(selectedBrush, cell);
                             }
@@ -481,7 +481,7 @@ public class PaletteControl : Control
                             size = 10;
                             cell = this.CellBounds(1, 4, 0, 3);
                             cell = new Rectangle(cell.X + ((cell.Width - size) / 2), cell.Y + ((cell.Height - size) / 2) + 1, size, size);
-                            if (this.dotSize == EraserSize.ExtraLarge)
+                            if (this.eraserSize == EraserSize.ExtraLarge)
                             {
                                 e.Graphics.FillRectangle(selectedBrush, cell);
                             }
@@ -505,7 +505,7 @@ public class PaletteControl : Control
                     Rectangle bottomArea = new Rectangle(0, this.Height / 2, this.Width, this.Height / 2);
                     using (Brush activeBrush = new SolidBrush(this.selectionColor))
                     {
-                        switch (this.dotPattern)
+                        switch (this.sprayDensity)
                         {
                             case SprayDensityLevel.Small:
                                 e.Graphics.FillRectangle(activeBrush, new Rectangle(leftArea.X + this.inset, leftArea.Y + this.inset, leftArea.Width - (this.inset * 2), leftArea.Height - this.inset));
@@ -530,7 +530,7 @@ public class PaletteControl : Control
                             size = 9;
                             foreach (Point point in PaintCanvas.RandomPointsInCircle((leftArea.X + (leftArea.Width / 2)), leftArea.Y + (leftArea.Height / 2), size, this.random))
                             {
-                                if (this.dotPattern == SprayDensityLevel.Small)
+                                if (this.sprayDensity == SprayDensityLevel.Small)
                                 {
                                     e.Graphics.FillRectangle(selectedBrush, point.X, point.Y, 1, 1);
                                 }
@@ -543,7 +543,7 @@ public class PaletteControl : Control
                             size = 0x11;
                             foreach (Point point2 in PaintCanvas.RandomPointsInCircle((rightArea.X + (rightArea.Width / 2)), rightArea.Y + (rightArea.Height / 2), size, this.random))
                             {
-                                if (this.dotPattern == SprayDensityLevel.Medium)
+                                if (this.sprayDensity == SprayDensityLevel.Medium)
                                 {
                                     e.Graphics.FillRectangle(selectedBrush, point2.X, point2.Y, 1, 1);
                                 }
@@ -556,7 +556,7 @@ public class PaletteControl : Control
                             size = 0x19;
                             foreach (Point point3 in PaintCanvas.RandomPointsInCircle((bottomArea.X + (bottomArea.Width / 2)), bottomArea.Y + (bottomArea.Height / 2), size, this.random))
                             {
-                                if (this.dotPattern == SprayDensityLevel.Large)
+                                if (this.sprayDensity == SprayDensityLevel.Large)
                                 {
                                     e.Graphics.FillRectangle(selectedBrush, point3.X, point3.Y, 1, 1);
                                 }
@@ -682,7 +682,7 @@ public class PaletteControl : Control
                 {
                     using (Brush activeBrush = new SolidBrush(this.selectionColor))
                     {
-                        switch (this.frameStyle)
+                        switch (this.fillStyle)
                         {
                             case FillStyle.Outline:
                                 cell = this.CellBounds(1, 3, 0, 0);
@@ -709,7 +709,7 @@ public class PaletteControl : Control
                         // smaller, the size is zero or negative and the box will not render.
                         cell = this.CellBounds(1, 3, 0, 0);
                         cell = new Rectangle(cell.X + (this.inset * 3), cell.Y + (this.inset * 3), cell.Width - (this.inset * 6), cell.Height - (this.inset * 6));
-                        if (this.frameStyle == FillStyle.Outline)
+                        if (this.fillStyle == FillStyle.Outline)
                         {
                             using (Pen selectedPen = new Pen(this.selectedItemColor))
                             {
@@ -725,7 +725,7 @@ public class PaletteControl : Control
                         // The fill is drawn first and the outline after it, so the outline stays
                         // on top.
                         e.Graphics.FillRectangle(fillBrush, cell);
-                        if (this.frameStyle == FillStyle.FilledWithOutline)
+                        if (this.fillStyle == FillStyle.FilledWithOutline)
                         {
                             using (Pen selectedPen = new Pen(this.selectedItemColor))
                             {
@@ -737,7 +737,7 @@ public class PaletteControl : Control
                             e.Graphics.DrawRectangle(itemPen, cell);
                         }
                         // The third row only draws a filled box with no outline, so it shows no
-                        // selected-colour state even when frameStyle is Filled. Only its highlight
+                        // selected-colour state even when fillStyle is Filled. Only its highlight
                         // background marks it as chosen.
                         cell = this.CellBounds(1, 3, 0, 2);
                         cell = new Rectangle(cell.X + (this.inset * 3), cell.Y + (this.inset * 3), cell.Width - (this.inset * 6), cell.Height - (this.inset * 6));
@@ -853,7 +853,7 @@ public class PaletteControl : Control
                 Brush activeBrush = new SolidBrush(this.selectionColor);
                 try
                 {
-                    switch (this.layout)
+                    switch (this.textBackground)
                     {
                         case TextBackground.Opaque:
                             // Two rows for the text background: row 0 is TextBackground.Opaque and row 1
@@ -943,15 +943,15 @@ public class PaletteControl : Control
                         switch (column)
                         {
                             case 0:
-                                this.symbol = BrushShape.RoundLarge;
+                                this.brushShape = BrushShape.RoundLarge;
                                 break;
 
                             case 1:
-                                this.symbol = BrushShape.RoundMedium;
+                                this.brushShape = BrushShape.RoundMedium;
                                 break;
 
                             case 2:
-                                this.symbol = BrushShape.RoundSmall;
+                                this.brushShape = BrushShape.RoundSmall;
                                 break;
                         }
                         break;
@@ -960,15 +960,15 @@ public class PaletteControl : Control
                         switch (column)
                         {
                             case 0:
-                                this.symbol = BrushShape.SquareLarge;
+                                this.brushShape = BrushShape.SquareLarge;
                                 break;
 
                             case 1:
-                                this.symbol = BrushShape.SquareMedium;
+                                this.brushShape = BrushShape.SquareMedium;
                                 break;
 
                             case 2:
-                                this.symbol = BrushShape.SquareSmall;
+                                this.brushShape = BrushShape.SquareSmall;
                                 break;
                         }
                         break;
@@ -977,15 +977,15 @@ public class PaletteControl : Control
                         switch (column)
                         {
                             case 0:
-                                this.symbol = BrushShape.SlashLarge;
+                                this.brushShape = BrushShape.SlashLarge;
                                 break;
 
                             case 1:
-                                this.symbol = BrushShape.SlashMedium;
+                                this.brushShape = BrushShape.SlashMedium;
                                 break;
 
                             case 2:
-                                this.symbol = BrushShape.SlashSmall;
+                                this.brushShape = BrushShape.SlashSmall;
                                 break;
                         }
                         break;
@@ -994,15 +994,15 @@ public class PaletteControl : Control
                         switch (column)
                         {
                             case 0:
-                                this.symbol = BrushShape.BackslashLarge;
+                                this.brushShape = BrushShape.BackslashLarge;
                                 break;
 
                             case 1:
-                                this.symbol = BrushShape.BackslashMedium;
+                                this.brushShape = BrushShape.BackslashMedium;
                                 break;
 
                             case 2:
-                                this.symbol = BrushShape.BackslashSmall;
+                                this.brushShape = BrushShape.BackslashSmall;
                                 break;
                         }
                         break;
@@ -1016,19 +1016,19 @@ public class PaletteControl : Control
                 switch (row)
                 {
                     case 0:
-                        this.dotSize = EraserSize.Small;
+                        this.eraserSize = EraserSize.Small;
                         break;
 
                     case 1:
-                        this.dotSize = EraserSize.Medium;
+                        this.eraserSize = EraserSize.Medium;
                         break;
 
                     case 2:
-                        this.dotSize = EraserSize.Large;
+                        this.eraserSize = EraserSize.Large;
                         break;
 
                     case 3:
-                        this.dotSize = EraserSize.ExtraLarge;
+                        this.eraserSize = EraserSize.ExtraLarge;
                         break;
                 }
                 break;
@@ -1043,15 +1043,15 @@ public class PaletteControl : Control
                 // full-width cell.
                 if (row == 1)
                 {
-                    this.dotPattern = SprayDensityLevel.Large;
+                    this.sprayDensity = SprayDensityLevel.Large;
                 }
                 else if (column == 0)
                 {
-                    this.dotPattern = SprayDensityLevel.Small;
+                    this.sprayDensity = SprayDensityLevel.Small;
                 }
                 else
                 {
-                    this.dotPattern = SprayDensityLevel.Medium;
+                    this.sprayDensity = SprayDensityLevel.Medium;
                 }
                 break;
             }
@@ -1091,15 +1091,15 @@ public class PaletteControl : Control
                 switch (row)
                 {
                     case 0:
-                        this.frameStyle = FillStyle.Outline;
+                        this.fillStyle = FillStyle.Outline;
                         break;
 
                     case 1:
-                        this.frameStyle = FillStyle.FilledWithOutline;
+                        this.fillStyle = FillStyle.FilledWithOutline;
                         break;
 
                     case 2:
-                        this.frameStyle = FillStyle.Filled;
+                        this.fillStyle = FillStyle.Filled;
                         break;
                 }
                 break;
@@ -1135,11 +1135,11 @@ public class PaletteControl : Control
                 switch (row)
                 {
                     case 0:
-                        this.layout = TextBackground.Opaque;
+                        this.textBackground = TextBackground.Opaque;
                         break;
 
                     case 1:
-                        this.layout = TextBackground.Transparent;
+                        this.textBackground = TextBackground.Transparent;
                         break;
                 }
                 break;
@@ -1184,17 +1184,17 @@ public class PaletteControl : Control
 
     /// <summary>
     /// Restores the default choices without calling Invalidate or raising changed. The caller must
-    /// repaint. dotSize resets to Large here, not the initial Medium.
+    /// repaint. eraserSize resets to Large here, not the initial Medium.
     /// </summary>
     internal void ResetDefaults()
     {
         this.mode = Tool.Pen;
-        this.frameStyle = FillStyle.Outline;
-        this.symbol = BrushShape.RoundMedium;
-        this.dotSize = EraserSize.Large;
-        this.dotPattern = SprayDensityLevel.Small;
+        this.fillStyle = FillStyle.Outline;
+        this.brushShape = BrushShape.RoundMedium;
+        this.eraserSize = EraserSize.Large;
+        this.sprayDensity = SprayDensityLevel.Small;
         this.lineThickness = LineThickness.Width1;
         this.zoom = ZoomLevel.Zoom100;
-        this.layout = TextBackground.Opaque;
+        this.textBackground = TextBackground.Opaque;
     }
 }

@@ -135,17 +135,17 @@ public class MainFormTests
         for (int index = 0; index < 12; index++)
         {
             Press(options, (index % 3 * 14) + 1, (index / 3 * 16) + 1);
-            Assert.Equal(shapes[index], options.GetSymbol());
+            Assert.Equal(shapes[index], options.GetBrushShape());
         }
         options.SetMode(Tool.Spray);
         Press(options, 1, 1);
-        Assert.Equal(SprayDensityLevel.Small, options.GetDotPattern());
+        Assert.Equal(SprayDensityLevel.Small, options.GetSprayDensity());
         Press(options, 40, 1);
-        Assert.Equal(SprayDensityLevel.Medium, options.GetDotPattern());
+        Assert.Equal(SprayDensityLevel.Medium, options.GetSprayDensity());
         Press(options, 40, 40);
-        Assert.Equal(SprayDensityLevel.Large, options.GetDotPattern());
+        Assert.Equal(SprayDensityLevel.Large, options.GetSprayDensity());
         Press(options, 1, 40);
-        Assert.Equal(SprayDensityLevel.Large, options.GetDotPattern());
+        Assert.Equal(SprayDensityLevel.Large, options.GetSprayDensity());
     }
 
     [Fact]

@@ -329,12 +329,12 @@ namespace BrateVik.Paint
             
             m_paintControl.CurrentTool(m_leftToolBar.CurrentTool);
             m_paintControl.Zoom(m_leftToolBar.OptionsPanel.GetZoom());
-            m_paintControl.Fill(m_leftToolBar.OptionsPanel.GetFrameStyle());
-            m_paintControl.Shape(m_leftToolBar.OptionsPanel.GetSymbol());
-            m_paintControl.BrushSize(m_leftToolBar.OptionsPanel.GetDotSize());
-            m_paintControl.SprayDensity(m_leftToolBar.OptionsPanel.GetDotPattern());
+            m_paintControl.Fill(m_leftToolBar.OptionsPanel.GetFillStyle());
+            m_paintControl.Shape(m_leftToolBar.OptionsPanel.GetBrushShape());
+            m_paintControl.BrushSize(m_leftToolBar.OptionsPanel.GetEraserSize());
+            m_paintControl.SprayDensity(m_leftToolBar.OptionsPanel.GetSprayDensity());
             m_paintControl.LineWidth(m_leftToolBar.OptionsPanel.GetLineThickness());
-            m_paintControl.Background(m_leftToolBar.OptionsPanel.GetLayout());
+            m_paintControl.Background(m_leftToolBar.OptionsPanel.GetTextBackground());
         }
 
         
