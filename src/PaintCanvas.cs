@@ -349,33 +349,33 @@ public partial class PaintCanvas : ScrollableControl {
         protected override void OnPaint(PaintEventArgs paintEventArgs) {
             // Converts the clip rectangle from screen pixels to image pixels. The +1 covers a
             // partial image pixel left over by the integer division at zoom factors above 1.
-            Rectangle rectangle = new Rectangle(paintEventArgs.ClipRectangle.X / this.zoomFactor.X, paintEventArgs.ClipRectangle.Y / this.zoomFactor.Y, (paintEventArgs.ClipRectangle.Width / this.zoomFactor.X) + 1, (paintEventArgs.ClipRectangle.Height / this.zoomFactor.Y) + 1);
+            Rectangle clip = new Rectangle(paintEventArgs.ClipRectangle.X / this.zoomFactor.X, paintEventArgs.ClipRectangle.Y / this.zoomFactor.Y, (paintEventArgs.ClipRectangle.Width / this.zoomFactor.X) + 1, (paintEventArgs.ClipRectangle.Height / this.zoomFactor.Y) + 1);
             // This is the part of the image that is visible from the scroll offset onward, limited
             // by the control size in image pixels.
-            Rectangle rectangle2 = new Rectangle(0, 0, Math.Min(this.canvasImage.Width - this.scrollOffset.X, this.Width / this.zoomFactor.X), Math.Min(this.canvasImage.Height - this.scrollOffset.Y, this.Height / this.zoomFactor.X));
-            Rectangle rectangle3 = Rectangle.Intersect(rectangle2, rectangle);
-            // rectangle4 is the source rectangle in image coordinates, shifted by the scroll
-            // offset. rectangle5 is the same area scaled back up to screen pixels.
-            Rectangle rectangle4 = new Rectangle(rectangle3.X + this.scrollOffset.X, rectangle3.Y + this.scrollOffset.Y, rectangle3.Width, rectangle3.Height);
-            Rectangle rectangle5 = new Rectangle(rectangle3.X * this.zoomFactor.X, rectangle3.Y * this.zoomFactor.Y, rectangle3.Width * this.zoomFactor.X, rectangle3.Height * this.zoomFactor.Y);
-            paintEventArgs.Graphics.DrawImage(this.canvasImage, rectangle5, rectangle4, GraphicsUnit.Pixel);
+            Rectangle visible = new Rectangle(0, 0, Math.Min(this.canvasImage.Width - this.scrollOffset.X, this.Width / this.zoomFactor.X), Math.Min(this.canvasImage.Height - this.scrollOffset.Y, this.Height / this.zoomFactor.X));
+            Rectangle area = Rectangle.Intersect(visible, clip);
+            // source is the area in image coordinates, shifted by the scroll offset. target is
+            // the same area scaled back up to screen pixels.
+            Rectangle source = new Rectangle(area.X + this.scrollOffset.X, area.Y + this.scrollOffset.Y, area.Width, area.Height);
+            Rectangle target = new Rectangle(area.X * this.zoomFactor.X, area.Y * this.zoomFactor.Y, area.Width * this.zoomFactor.X, area.Height * this.zoomFactor.Y);
+            paintEventArgs.Graphics.DrawImage(this.canvasImage, target, source, GraphicsUnit.Pixel);
             Brush backBrush = new SolidBrush(this.BackColor);
             try {
                 // These three fills paint BackColor to the right of, below, and diagonally past
                 // the image edge. The control skips OnPaintBackground, so without these fills
                 // stale pixels would stay there.
-                rectangle3 = Rectangle.Intersect(new Rectangle((this.canvasImage.Width - this.scrollOffset.X) * this.zoomFactor.X, 0, Math.Max((this.canvasImage.Width - this.scrollOffset.X) * this.zoomFactor.X, this.Width), (this.canvasImage.Height - this.scrollOffset.Y) * this.zoomFactor.Y), paintEventArgs.ClipRectangle);
-                paintEventArgs.Graphics.FillRectangle(backBrush, rectangle3);
-                rectangle3 = Rectangle.Intersect(new Rectangle(0, (this.canvasImage.Height - this.scrollOffset.Y) * this.zoomFactor.Y, (this.canvasImage.Width - this.scrollOffset.X) * this.zoomFactor.X, Math.Max((this.canvasImage.Height - this.scrollOffset.Y) * this.zoomFactor.Y, this.Height)), paintEventArgs.ClipRectangle);
-                paintEventArgs.Graphics.FillRectangle(backBrush, rectangle3);
-                rectangle3 = Rectangle.Intersect(new Rectangle((this.canvasImage.Width - this.scrollOffset.X) * this.zoomFactor.X, (this.canvasImage.Height - this.scrollOffset.Y) * this.zoomFactor.Y, Math.Max((this.canvasImage.Width - this.scrollOffset.X) * this.zoomFactor.X, this.Width), Math.Max((this.canvasImage.Height - this.scrollOffset.Y) * this.zoomFactor.Y, this.Height)), paintEventArgs.ClipRectangle);
-                paintEventArgs.Graphics.FillRectangle(backBrush, rectangle3);
+                area = Rectangle.Intersect(new Rectangle((this.canvasImage.Width - this.scrollOffset.X) * this.zoomFactor.X, 0, Math.Max((this.canvasImage.Width - this.scrollOffset.X) * this.zoomFactor.X, this.Width), (this.canvasImage.Height - this.scrollOffset.Y) * this.zoomFactor.Y), paintEventArgs.ClipRectangle);
+                paintEventArgs.Graphics.FillRectangle(backBrush, area);
+                area = Rectangle.Intersect(new Rectangle(0, (this.canvasImage.Height - this.scrollOffset.Y) * this.zoomFactor.Y, (this.canvasImage.Width - this.scrollOffset.X) * this.zoomFactor.X, Math.Max((this.canvasImage.Height - this.scrollOffset.Y) * this.zoomFactor.Y, this.Height)), paintEventArgs.ClipRectangle);
+                paintEventArgs.Graphics.FillRectangle(backBrush, area);
+                area = Rectangle.Intersect(new Rectangle((this.canvasImage.Width - this.scrollOffset.X) * this.zoomFactor.X, (this.canvasImage.Height - this.scrollOffset.Y) * this.zoomFactor.Y, Math.Max((this.canvasImage.Width - this.scrollOffset.X) * this.zoomFactor.X, this.Width), Math.Max((this.canvasImage.Height - this.scrollOffset.Y) * this.zoomFactor.Y, this.Height)), paintEventArgs.ClipRectangle);
+                paintEventArgs.Graphics.FillRectangle(backBrush, area);
             } finally {
                 backBrush.Dispose();
             }
             if (this.currentTool == Tool.Text && this.isEditingText) {
-                Rectangle rectangle6 = new Rectangle(this.textBounds.X - this.scrollOffset.X, this.textBounds.Y - this.scrollOffset.Y, this.textBounds.Width, this.textBounds.Height);
-                this.DrawText(paintEventArgs.Graphics, rectangle6, true);
+                Rectangle frame = new Rectangle(this.textBounds.X - this.scrollOffset.X, this.textBounds.Y - this.scrollOffset.Y, this.textBounds.Width, this.textBounds.Height);
+                this.DrawText(paintEventArgs.Graphics, frame, true);
             }
         }
 
@@ -640,18 +640,18 @@ public partial class PaintCanvas : ScrollableControl {
                         }
                         break;
                     case EraserSize.Medium:
-                        foreach (Point point2 in pointArr) {
-                            graphics.FillRectangle(brush, point2.X - 3, point2.Y - 3, 6, 6);
+                        foreach (Point point in pointArr) {
+                            graphics.FillRectangle(brush, point.X - 3, point.Y - 3, 6, 6);
                         }
                         break;
                     case EraserSize.Large:
-                        foreach (Point point3 in pointArr) {
-                            graphics.FillRectangle(brush, point3.X - 4, point3.Y - 4, 8, 8);
+                        foreach (Point point in pointArr) {
+                            graphics.FillRectangle(brush, point.X - 4, point.Y - 4, 8, 8);
                         }
                         break;
                     case EraserSize.ExtraLarge:
-                        foreach (Point point4 in pointArr) {
-                            graphics.FillRectangle(brush, point4.X - 5, point4.Y - 5, 10, 10);
+                        foreach (Point point in pointArr) {
+                            graphics.FillRectangle(brush, point.X - 5, point.Y - 5, 10, 10);
                         }
                         break;
                 }
@@ -665,7 +665,7 @@ public partial class PaintCanvas : ScrollableControl {
         /// parallelogram joining the previous and current positions, so fast strokes leave no gaps.
         /// </summary>
         void DrawBrush(Graphics graphics, Point[] pointArr) {
-            Point[] pointArr2 = null;
+            Point[] polygon = null;
             Brush brush = new SolidBrush(this.primaryColor);
             try {
                 Pen pen;
@@ -683,28 +683,28 @@ public partial class PaintCanvas : ScrollableControl {
                                 }
                                 return;
                             case BrushShape.RoundMedium:
-                                foreach (Point point2 in pointArr) {
-                                    graphics.FillEllipse(brush, point2.X - 2, point2.Y - 2, 5, 5);
+                                foreach (Point point in pointArr) {
+                                    graphics.FillEllipse(brush, point.X - 2, point.Y - 2, 5, 5);
                                 }
                                 return;
                             case BrushShape.RoundLarge:
-                                foreach (Point point3 in pointArr) {
-                                    graphics.FillEllipse(brush, point3.X - 3, point3.Y - 3, 7, 7);
+                                foreach (Point point in pointArr) {
+                                    graphics.FillEllipse(brush, point.X - 3, point.Y - 3, 7, 7);
                                 }
                                 return;
                             case BrushShape.SquareSmall:
-                                foreach (Point point4 in pointArr) {
-                                    graphics.FillRectangle(brush, point4.X - 1, point4.Y - 1, 3, 3);
+                                foreach (Point point in pointArr) {
+                                    graphics.FillRectangle(brush, point.X - 1, point.Y - 1, 3, 3);
                                 }
                                 return;
                             case BrushShape.SquareMedium:
-                                foreach (Point point5 in pointArr) {
-                                    graphics.FillRectangle(brush, point5.X - 2, point5.Y - 2, 5, 5);
+                                foreach (Point point in pointArr) {
+                                    graphics.FillRectangle(brush, point.X - 2, point.Y - 2, 5, 5);
                                 }
                                 return;
                             case BrushShape.SquareLarge:
-                                foreach (Point point6 in pointArr) {
-                                    graphics.FillRectangle(brush, point6.X - 3, point6.Y - 3, 7, 7);
+                                foreach (Point point in pointArr) {
+                                    graphics.FillRectangle(brush, point.X - 3, point.Y - 3, 7, 7);
                                 }
                                 return;
                         }
@@ -719,66 +719,66 @@ public partial class PaintCanvas : ScrollableControl {
                         try {
                             switch (this.brushShape) {
                                 case BrushShape.SlashSmall:
-                                    pointArr2 = new Point[]{
+                                    polygon = new Point[]{
                                                 new Point(this.lastX + 1, this.lastY - 1),
                                                 new Point(this.currentX + 1, this.currentY - 1),
                                                 new Point(this.currentX - 1, this.currentY + 1),
                                                 new Point(this.lastX - 1, this.lastY + 1)
                                     };
-                                    graphics.FillPolygon(brush, pointArr2);
+                                    graphics.FillPolygon(brush, polygon);
                                     // The outline is drawn over the fill so that thin diagonal
                                     // parallelograms still cover whole pixels.
-                                    graphics.DrawPolygon(pen, pointArr2);
+                                    graphics.DrawPolygon(pen, polygon);
                                     break;
                                 case BrushShape.SlashMedium:
-                                    pointArr2 = new Point[]{
+                                    polygon = new Point[]{
                                                 new Point(this.lastX + 2, this.lastY - 2),
                                                 new Point(this.currentX + 2, this.currentY - 2),
                                                 new Point(this.currentX - 2, this.currentY + 2),
                                                 new Point(this.lastX - 2, this.lastY + 2)
                                     };
-                                    graphics.FillPolygon(brush, pointArr2);
-                                    graphics.DrawPolygon(pen, pointArr2);
+                                    graphics.FillPolygon(brush, polygon);
+                                    graphics.DrawPolygon(pen, polygon);
                                     break;
                                 case BrushShape.SlashLarge:
-                                    pointArr2 = new Point[]{
+                                    polygon = new Point[]{
                                                 new Point(this.lastX + 3, this.lastY - 3),
                                                 new Point(this.currentX + 3, this.currentY - 3),
                                                 new Point(this.currentX - 3, this.currentY + 3),
                                                 new Point(this.lastX - 3, this.lastY + 3)
                                     };
-                                    graphics.FillPolygon(brush, pointArr2);
-                                    graphics.DrawPolygon(pen, pointArr2);
+                                    graphics.FillPolygon(brush, polygon);
+                                    graphics.DrawPolygon(pen, polygon);
                                     break;
                                 case BrushShape.BackslashSmall:
-                                    pointArr2 = new Point[]{
+                                    polygon = new Point[]{
                                                 new Point(this.lastX - 1, this.lastY - 1),
                                                 new Point(this.currentX - 1, this.currentY - 1),
                                                 new Point(this.currentX + 1, this.currentY + 1),
                                                 new Point(this.lastX + 1, this.lastY + 1)
                                     };
-                                    graphics.FillPolygon(brush, pointArr2);
-                                    graphics.DrawPolygon(pen, pointArr2);
+                                    graphics.FillPolygon(brush, polygon);
+                                    graphics.DrawPolygon(pen, polygon);
                                     break;
                                 case BrushShape.BackslashMedium:
-                                    pointArr2 = new Point[]{
+                                    polygon = new Point[]{
                                                 new Point(this.lastX - 2, this.lastY - 2),
                                                 new Point(this.currentX - 2, this.currentY - 2),
                                                 new Point(this.currentX + 2, this.currentY + 2),
                                                 new Point(this.lastX + 2, this.lastY + 2)
                                     };
-                                    graphics.FillPolygon(brush, pointArr2);
-                                    graphics.DrawPolygon(pen, pointArr2);
+                                    graphics.FillPolygon(brush, polygon);
+                                    graphics.DrawPolygon(pen, polygon);
                                     break;
                                 case BrushShape.BackslashLarge:
-                                    pointArr2 = new Point[]{
+                                    polygon = new Point[]{
                                                 new Point(this.lastX - 3, this.lastY - 3),
                                                 new Point(this.currentX - 3, this.currentY - 3),
                                                 new Point(this.currentX + 3, this.currentY + 3),
                                                 new Point(this.lastX + 3, this.lastY + 3)
                                     };
-                                    graphics.FillPolygon(brush, pointArr2);
-                                    graphics.DrawPolygon(pen, pointArr2);
+                                    graphics.FillPolygon(brush, polygon);
+                                    graphics.DrawPolygon(pen, polygon);
                                     break;
                             }
                         } finally {
@@ -924,9 +924,9 @@ public partial class PaintCanvas : ScrollableControl {
 
         /// <summary>
         /// Rebuilds the canvas from baseImage and then draws the selection at the target rectangle.
-        /// If v is true, a dashed frame is added. A selection with zero area does nothing.
+        /// If withFrame is true, a dashed frame is added. A selection with zero area does nothing.
         /// </summary>
-        void RenderSelection(bool v, Rectangle rectangle) {
+        void RenderSelection(bool withFrame, Rectangle rectangle) {
             if (this.selectionBounds.Width > 0 && this.selectionBounds.Height > 0) {
                 Graphics graphics = Graphics.FromImage(this.canvasImage);
                 Brush brush;
@@ -951,7 +951,7 @@ public partial class PaintCanvas : ScrollableControl {
                             }
                             break;
                     }
-                    if (v) {
+                    if (withFrame) {
                         this.DrawSelectionFrame(graphics, rectangle);
                     }
                 } finally {
@@ -1017,12 +1017,12 @@ public partial class PaintCanvas : ScrollableControl {
         }
 
         /// <summary>
-        /// If v is true, the text is drawn as it is being edited, with a trailing underscore as a
-        /// caret. The background fill applies only when the background mode is opaque.
+        /// If withCaret is true, the text is drawn as it is being edited, with a trailing underscore
+        /// as a caret. The background fill applies only when the background mode is opaque.
         /// </summary>
-        void DrawText(Graphics graphics, Rectangle rectangle, bool v) {
+        void DrawText(Graphics graphics, Rectangle rectangle, bool withCaret) {
             string text = this.textBuffer;
-            if (v) {
+            if (withCaret) {
                 text = this.textBuffer + "_";
             }
             Brush brush = new SolidBrush(this.secondaryColor);
@@ -1053,9 +1053,9 @@ public partial class PaintCanvas : ScrollableControl {
                 // font, and its height is one line of that font.
                 sizeF = graphics.MeasureString("MMMMM", this.Font);
                 if (sizeF.Width > this.textBounds.Width) {
-                    this.textBounds.Width = (int) Math.Round((double) sizeF.Width);
+                    this.textBounds.Width = (int) Math.Round(sizeF.Width);
                 }
-                this.textBounds.Height = (int) Math.Round((double) sizeF.Height);
+                this.textBounds.Height = (int) Math.Round(sizeF.Height);
             } finally {
                 graphics.Dispose();
             }
