@@ -36,7 +36,7 @@ public class BmpWriter
          BitmapFileHeader bmfHeader; 
          // These are the bytes 'B','M' when written little-endian, which is the BMP file
          // signature.
-         bmfHeader.fileType = (ushort)0x4D42;
+         bmfHeader.fileType = 0x4D42;
          // The pixel data starts right after the 14-byte file header and the 40-byte info header,
          // 14 + 40 = 54, because no palette is written.
          bmfHeader.dataOffset = 54u;
@@ -56,9 +56,9 @@ public class BmpWriter
          bmiHeader.headerSize      = 40u;
          bmiHeader.width           = image.Width;
          bmiHeader.height          = image.Height;
-         bmiHeader.planes          = 1;        // defalut
-         bmiHeader.bitCount        = (int)24;  // RGB
-         bmiHeader.compression     = (ushort)0;
+         bmiHeader.planes          = 1;        // default
+         bmiHeader.bitCount        = 24;       // RGB
+         bmiHeader.compression     = 0;
          bmiHeader.imageSize       = imageSize;
          bmiHeader.xPixelsPerMeter = bmiHeader.yPixelsPerMeter = 0;
          bmiHeader.colorsUsed      = 0;

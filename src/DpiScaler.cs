@@ -28,7 +28,7 @@ public class DpiScaler
 	public static void ScaleControls(Control parent)
 	{
 		// Only scales up; at or below 96 dpi the designer layout is kept as it is.
-		if (DeviceDpi <= 96)
+		if (DeviceDpi <= BaseDpi)
 		{
 			return;
 		}

@@ -524,7 +524,7 @@ public class PaletteControl : Control
                     {
                         using (Brush selectedBrush = new SolidBrush(this.selectedItemColor))
                         {
-                            // The radii are 9, 17 and 25. PaintCanvas.RandomPointsInCircle gives
+                            // The diameters are 9, 17 and 25. PaintCanvas.RandomPointsInCircle gives
                             // the dot positions, and each dot is one pixel, drawn with the shared
                             // random source.
                             size = 9;
@@ -539,8 +539,7 @@ public class PaletteControl : Control
                                     e.Graphics.FillRectangle(itemBrush, point.X, point.Y, 1, 1);
                                 }
                             }
-                            // 0x11 is 17, the middle sample radius.
-                            size = 0x11;
+                            size = 17;
                             foreach (Point point2 in PaintCanvas.RandomPointsInCircle((rightArea.X + (rightArea.Width / 2)), rightArea.Y + (rightArea.Height / 2), size, this.random))
                             {
                                 if (this.sprayDensity == SprayDensityLevel.Medium)
@@ -552,8 +551,7 @@ public class PaletteControl : Control
                                     e.Graphics.FillRectangle(itemBrush, point2.X, point2.Y, 1, 1);
                                 }
                             }
-                            // 0x19 is 25, used in the wider bottom area.
-                            size = 0x19;
+                            size = 25;
                             foreach (Point point3 in PaintCanvas.RandomPointsInCircle((bottomArea.X + (bottomArea.Width / 2)), bottomArea.Y + (bottomArea.Height / 2), size, this.random))
                             {
                                 if (this.sprayDensity == SprayDensityLevel.Large)

@@ -22,7 +22,7 @@ public class ProcessLauncher
 	}
 	[DllImport("coredll.dll", EntryPoint="CreateProcess", SetLastError=true)]
 	private static extern int CreateProcess(string lpImageName, string lpCmdLine,
-		IntPtr lpProcessAttributes, IntPtr lpThreadAttributes, int bInheritHnadles,
+		IntPtr lpProcessAttributes, IntPtr lpThreadAttributes, int bInheritHandles,
 		int dwCreateFlags, IntPtr lpEnvironment, IntPtr lpCurrDirectory,
 		byte[] lpStartupInfo, ProcessInformation lpProcInfo);
 	

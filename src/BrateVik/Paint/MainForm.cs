@@ -415,9 +415,9 @@ namespace BrateVik.Paint
             // A new canvas takes the current default size and is filled with the secondary
             // (background) colour rather than left transparent.
             Image img = new System.Drawing.Bitmap(DpiScaler.DefaultWidth, DpiScaler.DefaultHeight);
-            using (Graphics ALL_graphics = Graphics.FromImage(img))
+            using (Graphics graphics = Graphics.FromImage(img))
             {
-                ALL_graphics.Clear(m_paintControl.SecondaryColor());
+                graphics.Clear(m_paintControl.SecondaryColor());
             }
             m_paintControl.LoadPaint(img);
         }
